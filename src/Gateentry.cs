@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class Gateentry : MonoBehaviour {
+
+	
+	private Animator gateanim;
+	public  bool atStartOpen , isRight;
+	
+	// Use this for initialization
+	void Start () 
+	{
+		
+		gateanim = gameObject.GetComponent<Animator>();
+		
+		if(atStartOpen == true){
+			if(isRight == true){
+				gateanim.Play("openright");
+			}else{
+				gateanim.Play("openleft");
+			}
+			
+		}else{
+			if(isRight == true){
+				gateanim.Play("close");
+			}else{
+				gateanim.Play ("closeleft");
+			}
+		}
+	}
+	
+	public void toggleGate(){
+		if(atStartOpen == true){
+			if(isRight == true){
+				gateanim.Play("close");
+			}else{
+				gateanim.Play("closeleft");
+			}		
+		}else{
+			if(isRight == true){
+				gateanim.Play("openright");
+			}else{
+				gateanim.Play("openleft");
+			}
+		}
+	}
+}

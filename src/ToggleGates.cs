@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ToggleGates : MonoBehaviour {
+	public Gateentry[] gates;
+	
+	void OnTriggerEnter(Collider c)
+	{
+		if (c.gameObject.tag == "Car") {
+			foreach(Gateentry i in gates)
+			{
+				i.toggleGate();
+			}
+		}
+	}
+}
