@@ -149,6 +149,7 @@ public class GameManager : MonoBehaviour
             myNewCar.transform.localScale = Vector3.one;
             myNewCar.SetActive(true);
             myCar = myNewCar.GetComponent<VehicleControl>();
+            tempObject = myNewCar;
             myCarRigidbody = myCar.GetComponent<Rigidbody>();
         }
         if (GameConstants.constants != null)
@@ -290,7 +291,7 @@ public class GameManager : MonoBehaviour
                     Application.LoadLevelAdditive("ITS");
                 }
             }
-            else if (GameConstants.constants.currentMode == GameConstants.Modes.Main_Pack)
+            else if (GameConstants.constants.currentMode == GameConstants.Modes.Licence_test)
             {
                 GameConstants.curentmode = "LT - ";
                 Scene mainScene;
@@ -765,7 +766,7 @@ public class GameManager : MonoBehaviour
                         restartEnabledParamters.Add("chapter name and level number ", GameConstants.curentmode + " " + chapter);
                         FlurryHelper.LogEvent("Skip Enabled", restartEnabledParamters);
 
-                        if (GameConstants.constants.currentMode == GameConstants.Modes.Main_Pack)
+                        if (GameConstants.constants.currentMode == GameConstants.Modes.Licence_test)
                         {
                             if (chapter < 10)
                             {
@@ -903,7 +904,7 @@ public class GameManager : MonoBehaviour
                             PlayerPrefs.SetInt("Level" + nextLevelName, 1);
                         }
 
-                        if (levelname == "20" && GameConstants.constants.currentMode == GameConstants.Modes.Main_Pack)
+                        if (levelname == "20" && GameConstants.constants.currentMode == GameConstants.Modes.Licence_test)
                         {
                             if (PlayerPrefs.GetInt("Level" + 141) < 1)
                             {
@@ -1120,7 +1121,7 @@ public class GameManager : MonoBehaviour
                 starsCount = stars;
                 UIManager.ui.bGameWon = true;
 
-                if (GameConstants.constants.currentMode == GameConstants.Modes.Main_Pack)
+                if (GameConstants.constants.currentMode == GameConstants.Modes.Licence_test)
                 {
                     if (nextLevelName == 141)
                     {
@@ -1401,7 +1402,7 @@ public class GameManager : MonoBehaviour
                     AdsCustom.ads.ShowBanner();
                 }
                 int chapterNumber = Convert.ToInt32(levelname);
-                if (GameConstants.constants.currentMode == GameConstants.Modes.Main_Pack)
+                if (GameConstants.constants.currentMode == GameConstants.Modes.Licence_test)
                 {
                     if (chapterNumber < 10)
                     {
@@ -2006,7 +2007,7 @@ public class GameManager : MonoBehaviour
     {
         yield return new WaitForSeconds(0.01f);
 
-        if ((levelname == "40" && GameConstants.constants.currentMode == GameConstants.Modes.Main_Pack) || ((levelname == "60") && (GameConstants.constants.currentMode == GameConstants.Modes.Car_test) || (levelname == "40") && (GameConstants.constants.currentMode == GameConstants.Modes.Parking_garage)))
+        if ((levelname == "40" && GameConstants.constants.currentMode == GameConstants.Modes.Licence_test) || ((levelname == "60") && (GameConstants.constants.currentMode == GameConstants.Modes.Car_test) || (levelname == "40") && (GameConstants.constants.currentMode == GameConstants.Modes.Parking_garage)))
         {
             GameConstants.constants.currentScene = GameConstants.Scenes.MODE_SELECT;
             print("next from here");
@@ -2017,7 +2018,7 @@ public class GameManager : MonoBehaviour
             ((nextLevelName == 0) && (GameConstants.constants.currentMode == GameConstants.Modes.Rain)) ||
             (nextLevelName == 0) && (GameConstants.constants.currentMode == GameConstants.Modes.Snow) ||
             (nextLevelName == 0) && (GameConstants.constants.currentMode == GameConstants.Modes.Road_Signs) ||
-            ((levelname == "40") && (GameConstants.constants.currentMode == GameConstants.Modes.Main_Pack)) ||
+            ((levelname == "40") && (GameConstants.constants.currentMode == GameConstants.Modes.Licence_test)) ||
              ((levelname == "40") && (GameConstants.constants.currentMode == GameConstants.Modes.Car_test)) ||
             ((levelname == "40") && (GameConstants.constants.currentMode == GameConstants.Modes.Parking_garage)) ||
              ((nextLevelName == 0) && (GameConstants.constants.currentMode == GameConstants.Modes.New_City1)) ||
@@ -2078,7 +2079,7 @@ public class GameManager : MonoBehaviour
             }
             Application.LoadLevelAdditive(nextLevelName.ToString());
         }
-        else if (GameConstants.constants.currentMode == GameConstants.Modes.Main_Pack)
+        else if (GameConstants.constants.currentMode == GameConstants.Modes.Licence_test)
         {
             if (nextLevelName == 0)
             {

@@ -192,7 +192,7 @@ public class LevelSelection : MonoBehaviour {
             GameConstants.constants.currentMode == GameConstants.Modes.Snow ||
             GameConstants.constants.currentMode == GameConstants.Modes.Road_Signs ||
             GameConstants.constants.currentMode == GameConstants.Modes.Parking_garage ||
-            GameConstants.constants.currentMode == GameConstants.Modes.Licence ||
+            GameConstants.constants.currentMode == GameConstants.Modes.Licence_test ||
             GameConstants.constants.currentMode == GameConstants.Modes.Car_test ||
             GameConstants.constants.currentMode == GameConstants.Modes.New_City1 ||
             GameConstants.constants.currentMode == GameConstants.Modes.New_City2 ||

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ColorButtons : MonoBehaviour
+{
+    public int myColorNumber;
+}

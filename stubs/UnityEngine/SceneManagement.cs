@@ -1,0 +1,54 @@
+// Stand-in for the Unity engine (UnityEngine.SceneManagement): the loaded scenes, kept by the player loop.
+// Written for this project.
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        internal SceneData data;
+        internal Scene(SceneData data) { this.data = data; }
+        public string name { get { return data?.name; } }
+        public int buildIndex { get { return data?.buildIndex ?? -1; } }
+        public bool isLoaded { get { return data != null && data.loaded; } }
+        public bool IsValid() { return data != null; }
+        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
+        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
+        public override bool Equals(object o) { return o is Scene s && s.data == data; }
+        public override int GetHashCode() { return data?.GetHashCode() ?? 0; }
+    }
+
+    public static class SceneManager
+    {
+        public static int sceneCount { get { return Runtime.loadedScenes.Count; } }
+        public static Scene GetSceneAt(int index) { return new Scene(Runtime.loadedScenes[index]); }
+        public static Scene GetSceneByName(string name)
+        {
+            foreach (SceneData s in Runtime.loadedScenes) if (s.name == name) return new Scene(s);
+            return new Scene(null);
+        }
+        public static Scene GetActiveScene() { return new Scene(Runtime.activeScene); }
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (scene.data == null || !scene.data.loaded) return false;
+            Runtime.activeScene = scene.data;
+            return true;
+        }
+        public static Scene CreateScene(string sceneName)
+        {
+            var s = new SceneData(sceneName, -1) { loaded = true };
+            Runtime.loadedScenes.Add(s);
+            return new Scene(s);
+        }
+        public static void MoveGameObjectToScene(GameObject go, Scene scene)
+        {
+            if (go.transform.parent == null && scene.data != null) Runtime.MoveToScene(go, scene.data);
+        }
+        public static bool UnloadScene(string sceneName) { return Runtime.Unload(GetSceneByName(sceneName).data); }
+        public static bool UnloadScene(Scene scene) { return Runtime.Unload(scene.data); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            Runtime.RequestLoad(Runtime.Lookup(sceneName), sceneName, mode == LoadSceneMode.Additive);
+        }
+    }
+}
