@@ -60,13 +60,12 @@ public static class Program
         UIManager.ui.Brake(0);
         Show("Brake pressed", "stopped at z " + game.myCar.transform.position.z.ToString("F1") + ", speed " + UIManager.ui.speedText.text + " km/h");
         Engine.Run(1f);
-        foreach (var e in Engine.Exceptions) Console.WriteLine("EXC " + e);
 
         Show("Parked", "state " + game.currentGameState + ", level end panel shown: " + UIManager.ui.levelEndPanel.activeSelf
             + ", stars " + FindStars() + ", total stars text " + UnityEngine.Object.FindObjectOfType<LevelEnd>().starCount.text);
         Show("Saved", "Level1 stars state " + PlayerPrefs.GetInt("Level1") + " (4 = three stars), Level2 unlocked: " + (PlayerPrefs.GetInt("Level2") >= 1)
             + ", coins " + GameConstants.Coins);
-        if (Engine.Exceptions.Count > 0) Console.WriteLine("exceptions: " + Engine.Exceptions.Count + " (first: " + Engine.Exceptions[0].Message + ")");
+        if (Engine.Exceptions.Count > 0) Console.WriteLine("exceptions: " + Engine.Exceptions.Count + " (first: " + Engine.Exceptions[0] + ")");
     }
 
     static void Show(string step, string state) { Console.WriteLine(step.PadRight(22) + "| " + state); }
