@@ -75,7 +75,7 @@ public static partial class Scenes
         GameObject constants = Make("GameConstants");
         constants.AddComponent<GameConstants>();
         constants.AddComponent<YoYocaching>();
-        constants.AddComponent<YoyoImageCache>();
+        constants.AddComponent<YoyoImageCache>().imageUrl = settings.promoImageUrl;
         constants.AddComponent<CarAndLevelUnlockManager>();
         constants.AddComponent<CarsPrefabContainer>().allCars = settings.cars;
         LevelPackManager packs = Make("LevelPackManager").AddComponent<LevelPackManager>();
@@ -253,6 +253,7 @@ public class MainMenuSettings
 {
     public GameObject[] cars;
     public string[] packUrls = new string[3];
+    public string promoImageUrl = string.Empty;
     public bool lockedBuild = true;
     public bool overrideAssetBundles;
 }

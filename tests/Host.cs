@@ -1,4 +1,5 @@
 // Test host: every test starts from a clean engine and clean plugin stand-ins, one at a time.
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -24,5 +25,32 @@ public abstract class Host
         Engine.LoadScene("Menu");
         Engine.Run(1.5f);
         return MainMenu.menu;
+    }
+
+    // Level 1 of the licence chapter, started from its level select as the player does.
+    protected static GameManager EnterLevelOne(MainMenuSettings settings = null, Action<GameManager> levelSettings = null)
+    {
+        MainMenu menu = StartMenu(settings);
+        Engine.RegisterScene("license1", Scenes.LevelBaseScene);
+        Engine.RegisterScene("1", () => { GameManager level = Scenes.LevelScene(2); levelSettings?.Invoke(level); });
+        menu.OpenDrivingTest();
+        Engine.Frame();
+        LevelSelection levels = menu.drivingTest.GetComponent<LevelSelection>();
+        levels.StartLicense(levels.panels[0].transform.GetChild(0).gameObject);
+        Engine.Run(0.5f);
+        return GameManager.gameManager;
+    }
+
+    // Tap to start, drive to the first spot with the pedals and stop there.
+    protected static void DriveIntoFirstSpot(GameManager game)
+    {
+        Engine.MouseDown(); Engine.Frame(); Engine.MouseUp(); Engine.Frame();
+        UIManager.ui.Accelerator(1);
+        Engine.RunUntil(() => game.myCar.transform.position.z > 18f, 20f);
+        UIManager.ui.Accelerator(0);
+        UIManager.ui.Brake(1);
+        Engine.RunUntil(() => game.myCar.speed < 0.5f, 10f);
+        UIManager.ui.Brake(0);
+        Engine.Run(1f);
     }
 }

@@ -1,0 +1,117 @@
+// Jobs 17, 18 and 19: rate us, ads and the promo image, achievements and sign-in.
+using System;
+using System.IO;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+public class ServicesTests : Host
+{
+    [Fact]
+    public void RateUsCountsToFourThenAsksForAReview()
+    {
+        StartMenu();
+        for (int i = 0; i < 4; i++) rateuscount.ShowRateUsPopUps();
+        Assert.Equal(4, PlayerPrefs.GetInt("ratecounter"));
+        Assert.Null(EtceteraAndroid.lastReviewRequest);
+
+        rateuscount.ShowRateUsPopUps();
+        Assert.NotNull(EtceteraAndroid.lastReviewRequest);
+        Assert.Equal(1, PlayerPrefs.GetInt("OnceRatePopedUp"));
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void RateUsButtonStaysOnlyWhileRatingIsOn(bool ratingOn)
+    {
+        StartMenu();
+        GameConstants.dynamic_rateus = ratingOn;
+        GameObject button = Scenes.Make("Rate us Button");
+        GameObject needed = Scenes.Make("Stars Required");
+        needed.AddComponent<StarsRequired>().starsText = Scenes.Label("Text", needed.transform);
+        button.AddComponent<RateUsButton>();
+        Engine.Frame();
+        Assert.Equal(ratingOn, button.activeSelf);
+        Assert.Equal(ratingOn, needed.activeSelf);
+    }
+
+    [Fact]
+    public void BannerShowsOnLevelSelectAndNeverOnceTheComboPackIsBought()
+    {
+        MainMenu menu = StartMenu();
+        string banner = AdsCustom.ads.bannerAdUnitId;
+        Assert.True(MoPub.banners[banner].loaded);
+        Assert.False(MoPub.isBannerVisible(banner));
+
+        menu.OpenDrivingTest();
+        Engine.Frame();
+        Assert.True(MoPub.isBannerVisible(banner));
+
+        GameConstants.ComboPurchased = true;
+        Engine.Frame();
+        Assert.False(MoPub.isBannerVisible(banner));
+    }
+
+    [Fact]
+    public void LevelRequestsAnInterstitialShowsItAtTheEndWithThePromoImage()
+    {
+        string promo = Path.Combine(Engine.PersistentDataPath, "promo-source.png");
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources", "char0_happy.png"), promo);
+        GameManager game = EnterLevelOne(new MainMenuSettings { promoImageUrl = new Uri(promo).AbsoluteUri });
+        Assert.True(Engine.RunUntil(() => YoYocaching.yoyoLoaded, 5f));
+        Engine.Run(2f);
+        string interstitial = AdsCustom.ads.interstitialAdUnitId;
+        Assert.Contains(interstitial, MoPub.interstitialsReady);
+
+        Engine.Run(GameConstants.constants.interstitialTime);
+        Assert.True(GameConstants.constants.adCanBeShowed);
+        DriveIntoFirstSpot(game);
+        Assert.Equal(GameManager.AllGameStates.OTHER, game.currentGameState);
+        Assert.Contains(interstitial, MoPub.interstitialsShown);
+        Assert.False(GameConstants.constants.adCanBeShowed);
+        Assert.True(UIManager.ui.Yoyo.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SignInWaitsForTheServiceAndAWinUnlocksItsAchievements()
+    {
+        GameManager game = EnterLevelOne();
+        Assert.Equal(1, PlayGameServices.authenticateCalls);
+        Assert.False(PlayGameServices.isSignedIn);
+        GPGManager.signInSucceeds("player");
+        Assert.Contains(FlurryAnalytics.events, e => e.name == "Google Sign In");
+
+        DriveIntoFirstSpot(game);
+        Engine.Run(2f);
+        Assert.Equal(new[] { GameConstants.NOVICE_DRIVER, GameConstants.THE_PERFECTIONISRT }, PlayGameServices.unlockedAchievements);
+        Assert.Equal(2, PlayerPrefs.GetInt("AchivementCount"));
+        Assert.Equal(1, PlayerPrefs.GetInt(GameConstants.NOVICE_DRIVER));
+    }
+
+    [Fact]
+    public void LossByTimeUnlocksRecklessOperator()
+    {
+        GameManager game = EnterLevelOne(null, level => { level.hasTimer = true; level.maxTimeInSeconds = 3; });
+        Engine.MouseDown(); Engine.Frame(); Engine.MouseUp();
+        Engine.Run(4f);
+        Assert.Equal(GameManager.AllGameStates.OTHER, game.currentGameState);
+        Assert.Equal(new[] { GameConstants.RECKLESS_OPERATOR }, PlayGameServices.unlockedAchievements);
+        Assert.Contains(FlurryAnalytics.events, e => e.name == "LT - Lose Level 1");
+    }
+
+    [Fact]
+    public void AchievementsScreenOpensOnlyOnline()
+    {
+        MainMenu menu = StartMenu();
+        Engine.Online = false;
+        menu.GameCenter();
+        Assert.Equal(0, PlayGameServices.achievementsShown);
+        Assert.Equal("NO INTERNET CONNECTION.", EtceteraAndroid.lastAlert.title);
+
+        Engine.Online = true;
+        menu.GameCenter();
+        Assert.Equal(1, PlayGameServices.achievementsShown);
+    }
+}
