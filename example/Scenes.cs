@@ -62,6 +62,10 @@ public static partial class Scenes
             root.AddComponent<CustomPlayerController>();
             DisplayPointer pointer = root.AddComponent<DisplayPointer>();
             pointer.pointingArrows = Make("Arrows", root.transform);
+            GameObject left = Make("Left Indicator", root.transform, false), right = Make("Right Indicator", root.transform, false);
+            root.GetComponent<VehicleControl>().leftBlinkerLights = new[] { left };
+            root.GetComponent<VehicleControl>().rightBlinkerLights = new[] { right };
+            cars.indicatorLights = new[] { Make("Indicator Glow", root.transform, false) };
             GameObject body = Make("Body", root.transform);
             GameObject collider = Make("Collider", body.transform);
             collider.tag = "Car";
