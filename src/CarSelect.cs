@@ -258,7 +258,7 @@ public class CarSelect : MonoBehaviour {
 		Destroy(currentCar);
         if (counter == 0)
         {
-            currentCar = (GameObject)Instantiate(CarsPrefabContainerBundle.instance.allCars[0], carOrigin.position, carOrigin.rotation);
+            currentCar = (GameObject)Instantiate(CarsPrefabContainerBundle.instance != null ? CarsPrefabContainerBundle.instance.allCars[0] : CarsPrefabContainer.instance.allCars[0], carOrigin.position, carOrigin.rotation);
        
         }
         carsImage.gameObject.SetActive(false);
@@ -810,7 +810,7 @@ public class CarSelect : MonoBehaviour {
         
         Dictionary<string, string> flurryParams = new Dictionary<string, string>();
         FindObjectOfType<PurchaseButtons>().UpdateThisButton();
-        flurryParams.Add("Properties", GameConstants.DynamicPrices[4].ToString());
+        flurryParams.Add("Properties", GameConstants.DynamicPrices[3].ToString());
 
         if (AdsCustom.ads != null)
         {
