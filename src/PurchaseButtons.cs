@@ -11,6 +11,8 @@ public class PurchaseButtons : MonoBehaviour
         UpdateThisButton();
     }
 
+    // Called when a purchase has just succeeded (CarSelect.ComboPurchaseSuccess calls it before
+    // it records the combo pack), so what the store reports as bought counts as owned too.
     public void UpdateThisButton ()
     {
         bool owned;
@@ -22,6 +24,8 @@ public class PurchaseButtons : MonoBehaviour
         {
             owned = PlayerPrefs.GetInt("car" + (13 + productIndex)) == 1;
         }
+        owned = owned || Prime31.IAP.androidPurchasedItems.Exists(p => p.productId == GameConstants.purchaseIds[productIndex]
+            && p.purchaseState == Prime31.GooglePurchase.GooglePurchaseState.Purchased);
         if (owned)
         {
             gameObject.SetActive(false);
