@@ -178,6 +178,7 @@ public class LevelSelectionAnim : MonoBehaviour {
             currentPanel = n;
 		
 		}
+        panelNum = currentPanel;
         buttonEnable ();
 
 	}
