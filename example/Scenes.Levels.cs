@@ -1,0 +1,61 @@
+// The host's part for choosing a level (job 5): what scene 0's file holds inside objects that
+// MainMenuScene leaves empty. Each builder fills an object that is not active yet, so the scripts
+// find it as Unity would when the scene loads.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    // The basement parking chapter: LevelSelection (stars text, next / previous buttons) and
+    // LevelSelectionAnim (left / right arrows) over three pages of five level buttons, levels 21
+    // to 35 in mode "basement"; each page has its slide animator, only the first is shown.
+    public static void BasementLevels(GameObject chapter)
+    {
+        LevelSelection levels = chapter.AddComponent<LevelSelection>();
+        levels.Chapters = LevelSelection.chapter_select.Basement;
+        levels.playerPrefsNameForBlip = "basement";
+        levels.nextButton = MakeUI("Next", chapter.transform);
+        levels.prevButton = MakeUI("Prev", chapter.transform);
+        levels.starsCount = Label("Stars", chapter.transform);
+        LevelSelectionAnim anim = chapter.AddComponent<LevelSelectionAnim>();
+        anim.isBasement = true;
+        anim.left = MakeButton("Left", chapter.transform);
+        anim.right = MakeButton("Right", chapter.transform);
+        levels.panels = new GameObject[3];
+        for (int page = 0; page < 3; page++)
+        {
+            GameObject panel = MakeUI("Page " + (page + 1), chapter.transform, page == 0);
+            panel.AddComponent<Animator>();
+            levels.panels[page] = panel;
+            for (int n = 21 + 5 * page; n < 26 + 5 * page; n++) LevelButton(panel.transform, n, "basement");
+        }
+        anim.panels = levels.panels;
+    }
+
+    // A level's button: its number and mode, three star images (no star yet), the lock, the number text.
+    static void LevelButton(Transform page, int number, string mode)
+    {
+        Button button = MakeButton("Level " + number, page);
+        button.gameObject.AddComponent<Animator>();
+        SelectLevelButtons level = button.gameObject.AddComponent<SelectLevelButtons>();
+        level.myButtonNumber = number;
+        level.mode = mode;
+        level.star = Art("star");
+        Sprite noStar = Art("no star");
+        Image[] stars = new Image[3];
+        for (int i = 0; i < 3; i++) (stars[i] = Add<Image>("Star " + (i + 1), button.transform)).sprite = noStar;
+        level.star1 = stars[0]; level.star2 = stars[1]; level.star3 = stars[2];
+        level.locksprite = MakeUI("Lock", button.transform);
+        level.text = MakeUI("Number", button.transform);
+    }
+
+    // The chapters' scroller on the mode select screen: Snap with a snap point per chapter page
+    // (licence, basement, car test).
+    public static Snap ChapterScroller(GameObject modeSelect)
+    {
+        Snap snap = MakeUI("Chapter Scroller", modeSelect.transform).AddComponent<Snap>();
+        snap.scroller = MakeUI("Chapters", snap.transform).GetComponent<RectTransform>();
+        snap.snapPoints = new[] { 0f, -1280f, -2560f };
+        return snap;
+    }
+}
