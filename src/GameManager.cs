@@ -151,6 +151,15 @@ public class GameManager : MonoBehaviour
             myCar = myNewCar.GetComponent<VehicleControl>();
             tempObject = myNewCar;
             myCarRigidbody = myCar.GetComponent<Rigidbody>();
+            if (GameConstants.constants.keepPlayerStats)
+            {
+                GameConstants.constants.keepPlayerStats = false;
+                myNewCar.transform.position = GameConstants.constants.playerPos;
+                myNewCar.transform.eulerAngles = GameConstants.constants.playerRot;
+                myCarRigidbody.velocity = GameConstants.constants.playerVelocity;
+                Camera.main.transform.position = GameConstants.constants.cameraPos;
+                Camera.main.transform.eulerAngles = GameConstants.constants.cameraRot;
+            }
         }
         if (GameConstants.constants != null)
         {
