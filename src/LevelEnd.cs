@@ -5,4 +5,10 @@ public class LevelEnd : MonoBehaviour
 {
     public Text starCount;
     public GameObject loseScreen;
+
+    // The panel opens with the lose screen unless the level was won.
+    void OnEnable ()
+    {
+        loseScreen.SetActive(GameManager.gameManager.currentGameState != GameManager.AllGameStates.GAMEWIN);
+    }
 }
