@@ -9,6 +9,6 @@ public class GOTO : MonoBehaviour {
 
     public void home()
     {
-        Application.LoadLevel(1);
+        Application.LoadLevel(0);
     }
 }
