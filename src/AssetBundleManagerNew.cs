@@ -77,6 +77,7 @@ public class AssetBundleManagerNew : MonoBehaviour
         while (!www.isDone)
         {
             downloadPercentage = www.progress * 100;
+            ShowPercentage();
             yield return null;
         }
 
@@ -105,10 +106,20 @@ public class AssetBundleManagerNew : MonoBehaviour
         www.Dispose();
 
         downloadPercentage = 100;
+        ShowPercentage();
         isCarPackDownloaded = true;
         PlayerPrefs.SetInt(carsPackStatusKey, 1);
         PlayerPrefs.Save();
         FinishDownload();
+    }
+
+    // The garage's progress bar (CarSelect closes its panel once the bar is past 99).
+    void ShowPercentage()
+    {
+        if (CarSelect.carSelect != null)
+        {
+            CarSelect.carSelect.downloadProgressSlider.value = downloadPercentage;
+        }
     }
 
     void FinishDownload()
