@@ -64,6 +64,7 @@ public class DownloadTests : Host, IDisposable
         Assert.True(menu.downloadingPanelPopup.activeSelf);
         Engine.Frame();
         Assert.Equal("0.40%", menu.downloadPercentText.text);
+        Engine.WaitForDownloads();
         Assert.True(Engine.RunUntil(() => menu.downloadCompletePopup.activeSelf, 10));
         Assert.False(menu.downloadingPanelPopup.activeSelf);
         Assert.Equal(LevelPackManager.Instance.IS_DOWNLOADED, LevelPackManager.Instance.GetPackStatus(0));
@@ -99,7 +100,7 @@ public class DownloadTests : Host, IDisposable
         }
         else if (kind != "offline")
         {
-            Assert.True(Engine.RunUntil(() => packs.DloadProgress(0) > 0, 5));   // 100 of 1000 bytes
+            Assert.True(SpinWait.SpinUntil(() => packs.DloadProgress(0) > 0, 10000));   // 100 of 1000 bytes, real time
         }
         if (kind == "cancel")
         {
@@ -131,6 +132,7 @@ public class DownloadTests : Host, IDisposable
         levels.StartCarControl(level);
         Assert.True(levels.downloadConfirmationPopUp.activeSelf);
         levels.StartDownload();
+        Engine.WaitForDownloads();
         Assert.True(Engine.RunUntil(() => levels.downloadCompletePopup.activeSelf, 10));
         LevelPackManager packs = LevelPackManager.Instance;
         Assert.Equal(packs.IS_DOWNLOADED, packs.GetPackStatus(2));
@@ -164,6 +166,7 @@ public class DownloadTests : Host, IDisposable
         Assert.Equal("Explore and drive around 2 connecting cities!", DownloadManager.Instance.downloadText.text);
 
         DownloadManager.Instance.StartDownload();
+        Engine.WaitForDownloads();
         Assert.True(Engine.RunUntil(() => LevelPackManager.Instance.GetPackStatus(0) == LevelPackManager.Instance.IS_DOWNLOADED, 10));
         Assert.False(DownloadManager.Instance.downloadConfirmationPopUp.activeSelf);
         day.SelectMode();
@@ -189,7 +192,7 @@ public class DownloadTests : Host, IDisposable
 
         garage.DownloadCars();
         Assert.True(garage.downloadingProgressPanel.activeSelf);
-        Assert.True(Engine.RunUntil(() => garage.percentText.text == "10%", 5));
+        Assert.True(Engine.RunUntil(() => garage.percentText.text == "10%", 60));
         garage.CancelDownloadCars();
         Assert.False(garage.downloadingProgressPanel.activeSelf);
         Engine.Run(1);
@@ -198,6 +201,7 @@ public class DownloadTests : Host, IDisposable
 
         AssetBundleManagerNew.carsUrl = packUrl;
         garage.DownloadCars();
+        Engine.WaitForDownloads();
         Assert.True(Engine.RunUntil(() => AssetBundleManagerNew.isCarPackDownloaded, 10));
         Engine.Frame();
         Assert.Equal("Pack Car", garage.currentCar.GetComponent<Cars>().carName);
