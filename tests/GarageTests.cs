@@ -176,4 +176,22 @@ public class GarageTests : Host
         Assert.True(GameConstants.ComboPurchased);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void RateUsForACarOpensTheStorePageAndUnlocksItOnlyOnline()
+    {
+        CarSelect garage = OpenGarage(StartAtModeSelect(), "modes");
+        garage.OnRightDown();
+        Engine.Online = false;
+        garage.Lambo_RateUs();
+        Assert.Empty(Engine.OpenedUrls);
+        Assert.Equal("NO INTERNET CONNECTION.", EtceteraAndroid.lastAlert.title);
+        Assert.False(garage.isCarUnlocked[1]);
+
+        Engine.Online = true;
+        garage.Lambo_RateUs();
+        Assert.Equal(new[] { UIManager.ITUNES_URL }, Engine.OpenedUrls);
+        Assert.True(garage.isCarUnlocked[1]);
+        Assert.Equal(1, PlayerPrefs.GetInt("car1"));
+    }
 }
