@@ -131,8 +131,6 @@ namespace UnityEngine
         }
 
         public static string AnimatorState(Animator animator) { return animator.state; }
-        public static bool IsPlaying(AudioSource source) { return source.playing; }
-        public static int QualityLevel { get { return QualitySettings.level; } }
 
         // Blocks until the WWW fetches in flight have ended (they run in real time).
         public static void WaitForDownloads(int timeoutMs = 10000)

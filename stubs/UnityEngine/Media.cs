@@ -28,8 +28,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float spatialBlend;
         public bool loop;
-        public bool playOnAwake = true;
-        public bool isPlaying { get { return playing && isActiveAndEnabled; } }
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
     }
@@ -42,8 +40,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float farClipPlane = 1000f;
-        public float nearClipPlane = 0.3f;
-        public float fieldOfView = 60f;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f);
         public static Camera main
         {
@@ -58,8 +54,6 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public float intensity = 1f;
-        public Color color = Color.white;
     }
 
     public class Material : Object
@@ -74,7 +68,6 @@ namespace UnityEngine
         internal bool enabledFlag = true;
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
         public Material material;
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
 
     public class MeshRenderer : Renderer { }

@@ -10,14 +10,9 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float drag;
         public float angularDrag = 0.05f;
-        public float mass = 1f;
         public bool isKinematic;
-        public bool useGravity = true;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
-        public void AddForce(Vector3 f) { if (!isKinematic) velocity += f / mass * Time.fixedDeltaTime; }
     }
 
     public class Collider : Component
@@ -51,8 +46,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-        public Rigidbody rigidbody;
-        public Vector3 relativeVelocity;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }
@@ -135,9 +128,9 @@ namespace UnityEngine
         static void SendCollision(Collider a, Collider b)
         {
             foreach (MonoBehaviour mb in new List<MonoBehaviour>(Receivers(a)))
-                Runtime.Call(mb, "OnCollisionEnter", new Collision { collider = b, rigidbody = b.attachedRigidbody });
+                Runtime.Call(mb, "OnCollisionEnter", new Collision { collider = b });
             foreach (MonoBehaviour mb in new List<MonoBehaviour>(Receivers(b)))
-                Runtime.Call(mb, "OnCollisionEnter", new Collision { collider = a, rigidbody = a.attachedRigidbody });
+                Runtime.Call(mb, "OnCollisionEnter", new Collision { collider = a });
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)

@@ -50,7 +50,7 @@ namespace UnityEngine
         internal static string loadedLevelName = string.Empty;
 
         // time
-        internal static float time, unscaledTime, deltaTime, unscaledDeltaTime, levelLoadTime, timeScale = 1f, fixedDeltaTime = 0.02f;
+        internal static float time, deltaTime, levelLoadTime, timeScale = 1f, fixedDeltaTime = 0.02f;
         internal static float fixedAccumulator;
         internal static bool inFixedStep;
         internal static int frameCount;
@@ -66,7 +66,7 @@ namespace UnityEngine
             ddolScene = new SceneData("DontDestroyOnLoad", -1);
             activeScene = null; loadingScene = null; deferDepth = 0; prefabDepth = 0;
             loadedLevel = 0; loadedLevelName = string.Empty;
-            time = unscaledTime = deltaTime = unscaledDeltaTime = levelLoadTime = fixedAccumulator = 0f;
+            time = deltaTime = levelLoadTime = fixedAccumulator = 0f;
             timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0; inFixedStep = false;
             Physics.Reset();
         }
@@ -331,11 +331,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Exists(i => i.owner == (object)mb && (method == null || i.method == method));
-        }
-
         static void RunInvokes()
         {
             while (true)
@@ -452,7 +447,6 @@ namespace UnityEngine
         {
             GameObject go = src.transform is RectTransform ? new GameObject(src.name, typeof(RectTransform)) : new GameObject(src.name);
             go.tagName = src.tagName;
-            go.layer = src.layer;
             go.active = src.active;
             map[src] = go;
             map[src.transform] = go.transform;
@@ -578,8 +572,6 @@ namespace UnityEngine
 
         internal static void Frame(float dt)
         {
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
             RunStarts();
@@ -637,9 +629,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -653,6 +642,5 @@ namespace UnityEngine
         internal bool done = true;
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

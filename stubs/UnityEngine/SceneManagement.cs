@@ -2,15 +2,11 @@
 // Written for this project.
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         internal SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name { get { return data?.name; } }
-        public int buildIndex { get { return data?.buildIndex ?? -1; } }
-        public bool isLoaded { get { return data != null && data.loaded; } }
         public bool IsValid() { return data != null; }
         public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
@@ -27,7 +23,6 @@ namespace UnityEngine.SceneManagement
             foreach (SceneData s in Runtime.loadedScenes) if (s.name == name) return new Scene(s);
             return new Scene(null);
         }
-        public static Scene GetActiveScene() { return new Scene(Runtime.activeScene); }
         public static bool SetActiveScene(Scene scene)
         {
             if (scene.data == null || !scene.data.loaded) return false;
@@ -46,9 +41,5 @@ namespace UnityEngine.SceneManagement
         }
         public static bool UnloadScene(string sceneName) { return Runtime.Unload(GetSceneByName(sceneName).data); }
         public static bool UnloadScene(Scene scene) { return Runtime.Unload(scene.data); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            Runtime.RequestLoad(Runtime.Lookup(sceneName), sceneName, mode == LoadSceneMode.Additive);
-        }
     }
 }

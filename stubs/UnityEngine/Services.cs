@@ -10,10 +10,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Runtime.inFixedStep ? Runtime.fixedDeltaTime : Runtime.deltaTime; } }
-        public static float unscaledDeltaTime { get { return Runtime.unscaledDeltaTime; } }
         public static float fixedDeltaTime { get { return Runtime.fixedDeltaTime; } set { Runtime.fixedDeltaTime = value; } }
         public static float time { get { return Runtime.time; } }
-        public static float unscaledTime { get { return Runtime.unscaledTime; } }
         public static float timeSinceLevelLoad { get { return Runtime.time - Runtime.levelLoadTime; } }
         public static float timeScale { get { return Runtime.timeScale; } set { Runtime.timeScale = value; } }
         public static int frameCount { get { return Runtime.frameCount; } }
@@ -28,15 +26,13 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         internal static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
         internal static Vector3 mouse;
         internal static int touches;
         internal static Vector3 accel;
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return mouseHeld[button] || mouseDown[button]; }
         public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
         public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
@@ -46,13 +42,13 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            down.Clear(); up.Clear();
+            down.Clear();
             for (int i = 0; i < 3; i++) { mouseDown[i] = false; mouseUp[i] = false; }
         }
 
         internal static void Reset()
         {
-            EndFrame(); held.Clear();
+            EndFrame();
             for (int i = 0; i < 3; i++) mouseHeld[i] = false;
             mouse = Vector3.zero; touches = 0; accel = Vector3.zero;
         }
@@ -186,7 +182,6 @@ namespace UnityEngine
         internal static int level = 5;
         public static void SetQualityLevel(int index) { level = index; }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
-        public static int GetQualityLevel() { return level; }
     }
 
     public static class Resources

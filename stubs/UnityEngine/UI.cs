@@ -17,13 +17,11 @@ namespace UnityEngine.UI
     {
         internal string value = string.Empty;
         public string text { get { return value; } set { this.value = value ?? string.Empty; } }
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
         public void SetNativeSize()
         {
             if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
@@ -44,11 +42,10 @@ namespace UnityEngine.UI
         internal float current;
         public float minValue = 0f;
         public float maxValue = 1f;
-        public bool wholeNumbers;
         public float value
         {
             get { return current; }
-            set { float v = Mathf.Clamp(value, minValue, maxValue); current = wholeNumbers ? Mathf.Round(v) : v; }
+            set { current = Mathf.Clamp(value, minValue, maxValue); }
         }
     }
 }
