@@ -53,7 +53,7 @@ public static class MoPub
 	{
 		Banner current;
 		if (!banners.TryGetValue (banner.adUnitId, out current) || current != banner)
-			return;   // destroyed meanwhile
+			return;   // the stand-in was reset meanwhile
 		if (Application.internetReachability == NetworkReachability.NotReachable) {
 			NextFrame.Post (() => LoadBanner (banner));   // try again while offline
 			return;
@@ -67,11 +67,6 @@ public static class MoPub
 		Banner b;
 		if (banners.TryGetValue (adUnitId, out b))
 			b.visible = shouldShow;
-	}
-
-	public static void destroyBanner (string adUnitId)
-	{
-		banners.Remove (adUnitId);
 	}
 
 	public static void requestInterstitialAd (string adUnitId)
