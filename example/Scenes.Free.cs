@@ -67,26 +67,15 @@ public static partial class Scenes
         return obj;
     }
 
-    // A trigger box ahead of the start (z), with the component T.
-    public static T Trigger<T>(string name, float z, Transform parent = null) where T : Component
-    {
-        GameObject go = Make(name, parent);
-        go.transform.position = new Vector3(0, 0, z);
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(8, 4, 2);
-        return go.AddComponent<T>();
-    }
-
     // The tunnel between the road-signs town and the city: a gate that streams the city in and
     // the town out, then the fade that reloads the city with level 140.
     public static void TunnelPart()
     {
         GameObject tunnel = Make("HS_Tunnel_Part");
-        CityGate gate = Trigger<CityGate>("City Gate", 15, tunnel.transform);
+        CityGate gate = RuleTrigger<CityGate>("City Gate", Ahead(15), 2f, tunnel.transform);
         gate.levelToLoad = "cityday";
         gate.levelToUnload = "roadsigns";
-        Trigger<SeamlessLevelManager>("Fade", 60, tunnel.transform).isFade = true;
+        RuleTrigger<SeamlessLevelManager>("Fade", Ahead(60), 2f, tunnel.transform).isFade = true;
     }
 
     // Level 60 (a whole scene): camera, HUD, the time trial with one car and one spot per timer,

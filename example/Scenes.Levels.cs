@@ -11,12 +11,7 @@ public static partial class Scenes
     // to 35 in mode "basement"; each page has its slide animator, only the first is shown.
     public static void BasementLevels(GameObject chapter)
     {
-        LevelSelection levels = chapter.AddComponent<LevelSelection>();
-        levels.Chapters = LevelSelection.chapter_select.Basement;
-        levels.playerPrefsNameForBlip = "basement";
-        levels.nextButton = MakeUI("Next", chapter.transform);
-        levels.prevButton = MakeUI("Prev", chapter.transform);
-        levels.starsCount = Label("Stars", chapter.transform);
+        LevelSelection levels = ChapterLevels(chapter, LevelSelection.chapter_select.Basement, "basement");
         LevelSelectionAnim anim = chapter.AddComponent<LevelSelectionAnim>();
         anim.isBasement = true;
         anim.left = MakeButton("Left", chapter.transform);
@@ -30,23 +25,6 @@ public static partial class Scenes
             for (int n = 21 + 5 * page; n < 26 + 5 * page; n++) LevelButton(panel.transform, n, "basement");
         }
         anim.panels = levels.panels;
-    }
-
-    // A level's button: its number and mode, three star images (no star yet), the lock, the number text.
-    static void LevelButton(Transform page, int number, string mode)
-    {
-        Button button = MakeButton("Level " + number, page);
-        button.gameObject.AddComponent<Animator>();
-        SelectLevelButtons level = button.gameObject.AddComponent<SelectLevelButtons>();
-        level.myButtonNumber = number;
-        level.mode = mode;
-        level.star = Art("star");
-        Sprite noStar = Art("no star");
-        Image[] stars = new Image[3];
-        for (int i = 0; i < 3; i++) (stars[i] = Add<Image>("Star " + (i + 1), button.transform)).sprite = noStar;
-        level.star1 = stars[0]; level.star2 = stars[1]; level.star3 = stars[2];
-        level.locksprite = MakeUI("Lock", button.transform);
-        level.text = MakeUI("Number", button.transform);
     }
 
     // The chapters' scroller on the mode select screen: Snap with a snap point per chapter page

@@ -7,12 +7,7 @@ public static partial class Scenes
     // A rule's trigger box, `depth` long on the road, centred at `at`.
     public static T RuleTrigger<T>(string name, Vector3 at, float depth = 2f, Transform parent = null) where T : Component
     {
-        GameObject go = Make(name, parent);
-        go.transform.position = at;
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(8, 4, depth);
-        return go.AddComponent<T>();
+        return TriggerBox(name, at, new Vector3(8, 4, depth), parent).AddComponent<T>();
     }
 
     public static Vector3 Ahead(float distance) { return new Vector3(0, 0, distance); }

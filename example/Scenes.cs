@@ -158,30 +158,40 @@ public static partial class Scenes
     static GameObject LicenceChapter(Transform parent)
     {
         GameObject chapter = MakeUI("Driving Test", parent, false);
+        LevelSelection levels = ChapterLevels(chapter, LevelSelection.chapter_select.Licence, "licence");
+        GameObject panel = MakeUI("Panel 1", chapter.transform);
+        levels.panels = new[] { panel };
+        for (int n = 1; n <= 2; n++) LevelButton(panel.transform, n, "license1");
+        return chapter;
+    }
+
+    // A chapter's LevelSelection with its next / previous buttons and stars text.
+    static LevelSelection ChapterLevels(GameObject chapter, LevelSelection.chapter_select which, string blipName)
+    {
         LevelSelection levels = chapter.AddComponent<LevelSelection>();
-        levels.Chapters = LevelSelection.chapter_select.Licence;
-        levels.playerPrefsNameForBlip = "licence";
+        levels.Chapters = which;
+        levels.playerPrefsNameForBlip = blipName;
         levels.nextButton = MakeUI("Next", chapter.transform);
         levels.prevButton = MakeUI("Prev", chapter.transform);
         levels.starsCount = Label("Stars", chapter.transform);
-        GameObject panel = MakeUI("Panel 1", chapter.transform);
-        levels.panels = new[] { panel };
-        for (int n = 1; n <= 2; n++)
-        {
-            Button button = MakeButton("Level " + n, panel.transform);
-            button.gameObject.AddComponent<Animator>();
-            SelectLevelButtons level = button.gameObject.AddComponent<SelectLevelButtons>();
-            level.myButtonNumber = n;
-            level.mode = "license1";
-            level.star = Art("star");
-            level.noStar = Art("no star");
-            level.star1 = Add<Image>("Star 1", button.transform);
-            level.star2 = Add<Image>("Star 2", button.transform);
-            level.star3 = Add<Image>("Star 3", button.transform);
-            level.locksprite = MakeUI("Lock", button.transform);
-            level.text = MakeUI("Number", button.transform);
-        }
-        return chapter;
+        return levels;
+    }
+
+    // A level's button: its number and mode, three star images (no star yet), the lock, the number text.
+    static void LevelButton(Transform page, int number, string mode)
+    {
+        Button button = MakeButton("Level " + number, page);
+        button.gameObject.AddComponent<Animator>();
+        SelectLevelButtons level = button.gameObject.AddComponent<SelectLevelButtons>();
+        level.myButtonNumber = number;
+        level.mode = mode;
+        level.star = Art("star");
+        Sprite noStar = Art("no star");
+        Image[] stars = new Image[3];
+        for (int i = 0; i < 3; i++) (stars[i] = Add<Image>("Star " + (i + 1), button.transform)).sprite = noStar;
+        level.star1 = stars[0]; level.star2 = stars[1]; level.star3 = stars[2];
+        level.locksprite = MakeUI("Lock", button.transform);
+        level.text = MakeUI("Number", button.transform);
     }
 
     // A level's base scene ("license1"...): the camera and the HUD.

@@ -28,19 +28,7 @@ public class CarAndLevelUnlockManager : MonoBehaviour
     // Announces, once, a car that the stars have unlocked.
     public void CheckIfCarIsAlreadyUnlocked ()
     {
-        int stars = GameConstants.allStarsInTotal();
-        int[] carUnlockStars = CarUnlockStars();
-        bool newCar = false;
-        for (int i = 0; i < carUnlockStars.Length; i++)
-        {
-            string key = "carAlreadyUnlocked" + (i + 1);
-            if (stars >= carUnlockStars[i] && !PlayerPrefs.HasKey(key))
-            {
-                PlayerPrefs.SetInt(key, 1);
-                newCar = true;
-            }
-        }
-        if (newCar)
+        if (MarkNewlyReached(CarUnlockStars(), "carAlreadyUnlocked"))
         {
             PlayerPrefs.Save();
             GameConstants.ShowNewxCarBlip = true;
@@ -52,7 +40,6 @@ public class CarAndLevelUnlockManager : MonoBehaviour
     // "levelAlreadyUnlocked1" is also set by GameManager.Start when the chapter was open before the level.
     public void CheckIfLevelIsAlreadyUnlocked ()
     {
-        int stars = GameConstants.allStarsInTotal();
         int[] chapterUnlockStars = new int[]
         {
             GameConstants.revive_1_stars, GameConstants.revive_2_stars, GameConstants.revive_3_stars,
@@ -60,17 +47,7 @@ public class CarAndLevelUnlockManager : MonoBehaviour
             GameConstants.revive_7_stars, GameConstants.revive_8_stars, GameConstants.revive_9_stars,
             GameConstants.revive_10_stars
         };
-        bool newChapter = false;
-        for (int i = 0; i < chapterUnlockStars.Length; i++)
-        {
-            string key = "levelAlreadyUnlocked" + (i + 1);
-            if (stars >= chapterUnlockStars[i] && !PlayerPrefs.HasKey(key))
-            {
-                PlayerPrefs.SetInt(key, 1);
-                newChapter = true;
-            }
-        }
-        if (newChapter)
+        if (MarkNewlyReached(chapterUnlockStars, "levelAlreadyUnlocked"))
         {
             PlayerPrefs.Save();
             GameConstants.ShowNewChapterBlip = true;
@@ -78,7 +55,25 @@ public class CarAndLevelUnlockManager : MonoBehaviour
         }
     }
 
-    int[] CarUnlockStars ()
+    // Marks (keyPrefix + n) each threshold n (from 1) that the stars have reached; true when one was new.
+    static bool MarkNewlyReached (int[] thresholds, string keyPrefix)
+    {
+        int stars = GameConstants.allStarsInTotal();
+        bool reached = false;
+        for (int i = 0; i < thresholds.Length; i++)
+        {
+            string key = keyPrefix + (i + 1);
+            if (stars >= thresholds[i] && !PlayerPrefs.HasKey(key))
+            {
+                PlayerPrefs.SetInt(key, 1);
+                reached = true;
+            }
+        }
+        return reached;
+    }
+
+    // The stars each car (1 to 15) needs; StarsRequired reads them too.
+    public static int[] CarUnlockStars ()
     {
         return new int[]
         {

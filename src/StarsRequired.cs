@@ -8,14 +8,7 @@ public class StarsRequired : MonoBehaviour
     public void Start ()
     {
         int stars = GameConstants.allStarsInTotal();
-        int[] carUnlockStars = new int[]
-        {
-            GameConstants.unlock_car_2, GameConstants.unlock_car_3, GameConstants.unlock_car_4,
-            GameConstants.unlock_car_5, GameConstants.unlock_car_6, GameConstants.unlock_car_7,
-            GameConstants.unlock_car_8, GameConstants.unlock_car_9, GameConstants.unlock_car_10,
-            GameConstants.unlock_car_11, GameConstants.unlock_car_12, GameConstants.unlock_car_13,
-            GameConstants.unlock_car_14, GameConstants.unlock_car_15, GameConstants.unlock_car_16
-        };
+        int[] carUnlockStars = CarAndLevelUnlockManager.CarUnlockStars();
         int nextUnlock = -1;
         for (int i = 0; i < carUnlockStars.Length; i++)
         {

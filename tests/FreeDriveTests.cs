@@ -190,10 +190,10 @@ public class FreeDriveTests : Host
         Scenes.RegisterFreeDrive();
         Engine.RegisterScene("road", () =>
         {
-            SeamlessLevelManager streamer = Scenes.Trigger<SeamlessLevelManager>("Streamer", setting.StartsWith("gate") ? -50 : 10);
+            SeamlessLevelManager streamer = Scenes.RuleTrigger<SeamlessLevelManager>("Streamer", Scenes.Ahead(setting.StartsWith("gate") ? -50 : 10));
             if (setting.StartsWith("gate"))
             {
-                CityGate gate = Scenes.Trigger<CityGate>("Gate", 10);
+                CityGate gate = Scenes.RuleTrigger<CityGate>("Gate", Scenes.Ahead(10));
                 gate.levelToLoad = setting.Substring(5).Split('>')[0];
                 gate.levelToUnload = setting.Split('>')[1];
             }
