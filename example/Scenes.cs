@@ -213,6 +213,7 @@ public static partial class Scenes
         ui.stars = new GameObject[3];
         for (int i = 0; i < 3; i++) ui.stars[i] = MakeUI("Star " + (i + 1), ui.levelEndPanel.transform, false);
         ui.nextButton = MakeButton("Next", ui.levelEndPanel.transform);
+        MakeButton("Retry", ui.levelEndPanel.transform).gameObject.AddComponent<ResetLevel>();
         ui.fixingUpPanel = MakeUI("Fixing Up", canvas.transform, false);
         ui.feedBackPanel = MakeUI("Feedback", canvas.transform, false);
         ui.revivePanel = MakeUI("Revive", canvas.transform, false);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class ResetLevel : MonoBehaviour {
 
@@ -9,6 +10,10 @@ public class ResetLevel : MonoBehaviour {
 
 	public void Reset()
 	{
+		GameConstants.restartCount++;
+		string levelScene = SceneManager.sceneCount > 1 ? SceneManager.GetSceneAt(1).name : null;
 		Application.LoadLevel(Application.loadedLevel);
+		if (levelScene != null)
+			Application.LoadLevelAdditive(levelScene);
 	}
 }

@@ -160,18 +160,15 @@ public class PlayTests : Host
         Assert.Empty(Engine.Exceptions);
     }
 
-    // Without a video, or offline, the level is lost at once; the next button is enabled when the next
-    // level is open, or after a restart (skip: the next level opens).
+    // Without a video, or offline, the level is lost at once; the next button is enabled when the next level is open.
     [Theory]
-    [InlineData(false, true, 0, 0, false)]
-    [InlineData(true, false, 1, 0, true)]
-    [InlineData(false, true, 0, 1, true)]
-    public void LoseScreenAndNextButtonRules(bool video, bool online, int level2, int restarts, bool next)
+    [InlineData(false, true, 0, false)]
+    [InlineData(true, false, 1, true)]
+    public void LoseScreenAndNextButtonRules(bool video, bool online, int level2, bool next)
     {
         Supersonic.Agent.rewardedVideoAvailable = video;
         if (level2 > 0) PlayerPrefs.SetInt("Level2", level2);
         GameManager game = StartLevel(1, g => { g.hasTimer = true; g.maxTimeInSeconds = 1; });
-        GameConstants.restartCount = restarts;   // the menu clears it every frame
         Engine.Online = online;
         Tap();
         Assert.True(Engine.RunUntil(() => game.currentGameState == State.OTHER, 1f));
@@ -181,7 +178,32 @@ public class PlayTests : Host
         Assert.Equal("CRASHED!", end.loseScreen.transform.GetChild(0).GetComponent<Text>().text);
         Assert.Equal(next, UIManager.ui.nextButton.interactable);
         Assert.Equal(next, PlayerPrefs.GetInt("Level2") >= 1);
-        Assert.Equal(restarts > 0, Logged("Skip Enabled"));
+        Assert.False(Logged("Skip Enabled"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Retry from the lose screen reloads the base and the level's own scene and counts the restart;
+    // lost again after it, the player is skipped on: the next level opens and the count is cleared.
+    [Fact]
+    public void RetryReloadsTheLevelAndALossAfterARestartSkipsOn()
+    {
+        GameManager game = StartLevel(1, g => { g.hasTimer = true; g.maxTimeInSeconds = 1; });
+        Tap();
+        Assert.True(Engine.RunUntil(() => game.currentGameState == State.OTHER, 1f));
+        Assert.False(UIManager.ui.nextButton.interactable);
+        Object.FindObjectOfType<ResetLevel>().Reset();
+        Engine.Frame();
+        game = GameManager.gameManager;
+        Assert.Equal("license1,1", Scenes_());
+        Assert.Equal(State.WAITING, game.currentGameState);
+        Assert.Equal(new Vector3(0, 0.55f, 0), game.myCar.transform.position);
+        Assert.Equal(1, GameConstants.restartCount);
+
+        Tap();
+        Assert.True(Engine.RunUntil(() => game.currentGameState == State.OTHER, 1f));
+        Assert.True(UIManager.ui.nextButton.interactable);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level2"));
+        Assert.True(Logged("Skip Enabled"));
         Assert.Equal(0, GameConstants.restartCount);
         Assert.Empty(Engine.Exceptions);
     }
