@@ -26,6 +26,7 @@ public static partial class Scenes
         s.reverseSharePanelnew = MakeUI("Share Slider Back", t, false);
         s.reverseSharePanelnew.AddComponent<Animator>();
         s.selectInstructorPanel = MakeUI("Select Instructor", t, false);
+        InstructorSelect(s.selectInstructorPanel);
         s.audioButton = MakeButton("Sound", t);
         s.audioMuteButton = Art("sound off");
         s.audioOnButton = Art("sound on");

@@ -107,11 +107,7 @@ public static partial class Scenes
         menu.carselectcanvas = MakeUI("Car Select Canvas", canvas.transform, false);
 
         menu.selectInstructorPopUp = MakeUI("Select Instructor", canvas.transform, false);
-        SelectInstructor selector = menu.selectInstructorPopUp.AddComponent<SelectInstructor>();
-        selector.selectSprite = Art("select");
-        selector.selectedSprite = Art("selected");
-        selector.charSelectButton = new Button[4];
-        for (int i = 0; i < 4; i++) selector.charSelectButton[i] = MakeButton("Instructor " + i, menu.selectInstructorPopUp.transform);
+        InstructorSelect(menu.selectInstructorPopUp);
         menu.selectInstructorContinueButton = MakeButton("Continue", menu.selectInstructorPopUp.transform);
 
         menu.downloadConfirmationPopUp = MakeUI("Download Confirmation", canvas.transform, false);
@@ -152,6 +148,17 @@ public static partial class Scenes
         menu.newCity1 = MakeUI("New City 1", canvas.transform, false);
         menu.newCity2 = MakeUI("New City 2", canvas.transform, false);
         menu.newCity3 = MakeUI("New City 3", canvas.transform, false);
+    }
+
+    // An instructor selector (the intro popup, the settings' panel): the four instructors' buttons
+    // and the marks of the chosen one.
+    static void InstructorSelect(GameObject panel)
+    {
+        SelectInstructor selector = panel.AddComponent<SelectInstructor>();
+        selector.selectSprite = Art("select");
+        selector.selectedSprite = Art("selected");
+        selector.charSelectButton = new Button[4];
+        for (int i = 0; i < 4; i++) selector.charSelectButton[i] = MakeButton("Instructor " + i, panel.transform);
     }
 
     // The licence test chapter's level select: one panel with the buttons of levels 1 and 2.

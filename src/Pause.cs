@@ -28,8 +28,15 @@ public class Pause : MonoBehaviour
         if (GameManager.gameManager != null)
         {
             GameManager.gameManager.GetComponent<AudioSource>().enabled = true;
+            UIManager.ui.controls.SetActive(true);
         }
         SceneManager.UnloadScene("Pause");
+    }
+
+    // The pause screen's settings button.
+    public void OpenSettings ()
+    {
+        Application.LoadLevelAdditive("Settings");
     }
 
     void OnDestroy ()

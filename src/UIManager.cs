@@ -160,6 +160,18 @@ public class UIManager : MonoBehaviour
         revivePanel.SetActive(show);
     }
 
+    // The HUD's pause button.
+    public void OpenPause ()
+    {
+        Application.LoadLevelAdditive("Pause");
+    }
+
+    // The level end panel's settings button.
+    public void OpenSettings ()
+    {
+        Application.LoadLevelAdditive("Settings");
+    }
+
     public void HideOnScreenUI ()
     {
         controls.SetActive(false);

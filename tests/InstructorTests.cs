@@ -32,11 +32,13 @@ public class InstructorTests : Host
         Assert.Equal("char2_happy", menu.permissionPopInstructorImage.sprite.texture.name);
 
         // In a level the HUD shows the chosen face; the settings' selector changes it.
-        Engine.RegisterScene("Level", () => { Scenes.LevelBaseScene(); Scenes.Make("Settings").AddComponent<SelectInstructor>(); });
+        Engine.RegisterScene("Level", Scenes.LevelBaseScene);
+        Engine.RegisterScene("Settings", Scenes.SettingsScene);
         Engine.LoadScene("Level");
+        Application.LoadLevelAdditive("Settings");
         Engine.Frame();
         Assert.Equal("char2_happy", UIManager.ui.instructorFace.sprite.texture.name);
-        Object.FindObjectOfType<SelectInstructor>().SelectInstructorAndSave(1);
+        Settings.settings.selectInstructorPanel.GetComponent<SelectInstructor>().SelectInstructorAndSave(1);
         Assert.Equal("char1_happy", UIManager.ui.instructorFace.sprite.texture.name);
         Assert.Equal("Settings", FlurryAnalytics.events[FlurryAnalytics.events.Count - 1].parameters["Source"]);
         Assert.Empty(Engine.Exceptions);

@@ -96,19 +96,21 @@ public class SettingsTests : Host
         Assert.Empty(Engine.Exceptions);
     }
 
+    // In a level: the pause button, settings from the pause screen (each drive applied at once), back to the
+    // pause screen, Resume and the pedals drive on into the spot; settings from the level end panel and back.
     [Fact]
-    public void FromThePauseScreenSettingsResumesItAppliesEachDriveAndGoBackReopensPause()
+    public void InALevelSettingsOpensOverThePauseScreenAndTheLevelEndAndTheCarDrivesOnAfterResume()
     {
         Menu();
         LoadLevel();
         GameManager game = GameManager.gameManager;
         UIManager ui = UIManager.ui;
         Engine.MouseDown(); Engine.Frame(); Engine.MouseUp(); Engine.Frame();
-        Application.LoadLevelAdditive("Pause");
+        ui.OpenPause();
         Engine.Frame(); Engine.Frame();
         Assert.Equal(0, Time.timeScale);
 
-        Application.LoadLevelAdditive("Settings");
+        Pause.pause.OpenSettings();
         Engine.Frame(); Engine.Frame();
         Assert.True(Pause.pause == null);
         Assert.True(Pause.inPause);
@@ -120,10 +122,10 @@ public class SettingsTests : Host
 
         var drives = new (Action select, int saved, GameManager.allDrives drive, Transform wheelPlace, bool buttons)[]
         {
-            (s.SelectRHC, 2, GameManager.allDrives.RIGHT_HAND, ui.rightWheelPlace, false),
-            (s.SelectLHC, 1, GameManager.allDrives.LEFT_HAND, ui.leftWheelPlace, false),
-            (s.SelectButtons, 4, GameManager.allDrives.BUTTONS, null, true),
             (s.SelectAccelerometer, 3, GameManager.allDrives.ACCELEROMETER, null, false),
+            (s.SelectButtons, 4, GameManager.allDrives.BUTTONS, null, true),
+            (s.SelectLHC, 1, GameManager.allDrives.LEFT_HAND, ui.leftWheelPlace, false),
+            (s.SelectRHC, 2, GameManager.allDrives.RIGHT_HAND, ui.rightWheelPlace, false),
         };
         foreach (var d in drives)
         {
@@ -138,15 +140,21 @@ public class SettingsTests : Host
         Engine.PressKey(KeyCode.Escape);
         Engine.Frame(); Engine.Frame();
         Assert.True(Settings.settings == null);
-        Assert.True(Pause.pause != null);
-
-        // Resumed with the accelerometer chosen, tilting the device turns the car.
         Pause.pause.Resume();
-        GameConstants.tiltSensitivity = 1f;
-        Engine.Acceleration = new Vector3(1, 0, 0);
-        ui.Accelerator(1);
-        Engine.Run(2f);
-        Assert.True(Mathf.Abs(game.myCar.transform.position.x) > 0.5f);
+        Engine.Frame();
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(ui.controls.activeSelf);
+        DriveIntoFirstSpot(game);
+        Assert.True(ui.levelEndPanel.activeSelf);
+        Engine.Run(2f);   // the car settles; until then GameManager looks up the panel every frame
+
+        ui.OpenSettings();
+        Engine.Frame(); Engine.Frame();
+        Assert.False(ui.levelEndPanel.activeSelf);
+        Settings.settings.GoBack();
+        Engine.Frame();
+        Assert.True(ui.levelEndPanel.activeSelf);
+        Assert.True(Pause.pause == null);
         Assert.Empty(Engine.Exceptions);
     }
 
