@@ -1568,6 +1568,7 @@ public class GameManager : MonoBehaviour
                 }
                 GameConstants.playedFirstLevel = true;
                 GameConstants.playedFirstLevel = true;
+                rateuscount.ShowRateUsPopUps();
                 CarAndLevelUnlockManager.instance.CheckIfLevelIsAlreadyUnlocked();
                 CarAndLevelUnlockManager.instance.CheckIfCarIsAlreadyUnlocked();
 

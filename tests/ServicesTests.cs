@@ -4,20 +4,34 @@ using System.IO;
 using Prime31;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class ServicesTests : Host
 {
+    // Each won level counts toward the review prompt and the fifth asks for it; a lost level counts nothing.
     [Fact]
-    public void RateUsCountsToFourThenAsksForAReview()
+    public void WonLevelsCountTowardTheReviewAndTheFifthAsksForIt()
     {
-        StartMenu();
-        for (int i = 0; i < 4; i++) rateuscount.ShowRateUsPopUps();
-        Assert.Equal(4, PlayerPrefs.GetInt("ratecounter"));
-        Assert.Null(EtceteraAndroid.lastReviewRequest);
+        bool timed = true;
+        GameManager game = EnterLevelOne(null, level => { level.hasTimer = timed; level.maxTimeInSeconds = 3; });
+        Engine.MouseDown(); Engine.Frame(); Engine.MouseUp();
+        Engine.Run(4f);
+        Assert.Equal(GameManager.AllGameStates.OTHER, game.currentGameState);
+        Assert.Equal(0, PlayerPrefs.GetInt("ratecounter"));
 
-        rateuscount.ShowRateUsPopUps();
+        timed = false;
+        for (int win = 1; win <= 5; win++)
+        {
+            Assert.Null(EtceteraAndroid.lastReviewRequest);
+            Object.FindObjectOfType<ResetLevel>().Reset();
+            Engine.Frame();
+            DriveIntoFirstSpot(GameManager.gameManager);
+            Assert.Equal(GameManager.AllGameStates.OTHER, GameManager.gameManager.currentGameState);
+            Assert.Equal(Math.Min(win, 4), PlayerPrefs.GetInt("ratecounter"));
+        }
         Assert.NotNull(EtceteraAndroid.lastReviewRequest);
         Assert.Equal(1, PlayerPrefs.GetInt("OnceRatePopedUp"));
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Theory]
