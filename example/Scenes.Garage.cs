@@ -6,18 +6,24 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // Scene 0 with its garage.
+    // Scene 0 with its garage. The cars after the first 16 come with the cars pack: the menu's
+    // container leaves their places empty, the pack's bundle holds every car.
     public static void MainMenuWithGarage(MainMenuSettings settings)
     {
         MainMenuScene(settings);
-        Garage(Object.FindObjectOfType<MainMenu>(), settings.cars);
+        GameObject[] ownCars = (GameObject[])settings.cars.Clone();
+        for (int i = 16; i < ownCars.Length; i++) ownCars[i] = null;
+        Object.FindObjectOfType<CarsPrefabContainer>().allCars = ownCars;
+        Garage(Object.FindObjectOfType<MainMenu>(), settings);
     }
 
     // Fills the menu's (inactive) car select canvas. Per car: a dot, a colour palette (a
     // ColorButtons per colour) and a panel; the panels of cars 13 to 15 hold their buy button
     // (PurchaseButtons 0 to 2), the combo pack's buy button (PurchaseButtons 3) comes after.
-    public static CarSelect Garage(MainMenu menu, GameObject[] cars)
+    // The pack's cars have a picture until it is downloaded (AssetBundleManagerNew).
+    static void Garage(MainMenu menu, MainMenuSettings settings)
     {
+        GameObject[] cars = settings.cars;
         Transform screen = menu.carselectcanvas.transform;
         // MainMenu, CarSelect and LevelSelection show and hide the car select screen by its Canvas.
         menu.carSelect = screen.gameObject.AddComponent<Canvas>();
@@ -52,6 +58,7 @@ public static partial class Scenes
         garage.colorPalletes = new GameObject[cars.Length];
         garage.colorPanels = new GameObject[cars.Length];
         garage.carPageButtons = new Button[cars.Length];
+        garage.notDownloadedCars = new Sprite[Mathf.Max(0, cars.Length - 16)];
         for (int i = 0; i < cars.Length; i++)
         {
             garage.dots[i] = Add<Image>("Dot " + i, screen).transform;
@@ -61,6 +68,7 @@ public static partial class Scenes
             for (int c = 0; c < colours; c++) MakeButton("Colour " + c, garage.colorPalletes[i].transform).gameObject.AddComponent<ColorButtons>().myColorNumber = c;
             garage.colorPanels[i] = MakeUI("Panel " + i, screen, false);
             if (i >= 13 && i <= 15) MakeButton("Buy", garage.colorPanels[i].transform).gameObject.AddComponent<PurchaseButtons>().productIndex = i - 13;
+            if (i >= 16) garage.notDownloadedCars[i - 16] = Art("car " + i);
         }
         MakeButton("Buy Combo", screen).gameObject.AddComponent<PurchaseButtons>().productIndex = 3;
 
@@ -78,8 +86,11 @@ public static partial class Scenes
         garage.downloadCarsButton = MakeButton("Download Cars", screen).gameObject;
         garage.downloadCarsButton.SetActive(false);
         garage.downloadingProgressPanel = MakeUI("Downloading Cars", screen, false);
-        garage.downloadProgressSlider = Add<Slider>("Progress", garage.downloadingProgressPanel.transform);
+        garage.downloadProgressSlider = ProgressBar(garage.downloadingProgressPanel.transform);
         garage.percentText = Label("Percent", garage.downloadingProgressPanel.transform);
-        return garage;
+
+        AssetBundleManagerNew bundles = Make("AssetBundleManager").AddComponent<AssetBundleManagerNew>();
+        bundles.carsPackUrl = settings.carsPackUrl;
+        bundles.carsBundlePrefab = Engine.Prefab("Cars Bundle", root => root.AddComponent<CarsPrefabContainerBundle>().allCars = cars);
     }
 }

@@ -113,8 +113,7 @@ public static partial class Scenes
         menu.downloadConfirmationPopUp = MakeUI("Download Confirmation", canvas.transform, false);
         menu.downloadText = Label("Download Text", menu.downloadConfirmationPopUp.transform);
         menu.downloadingPanelPopup = MakeUI("Downloading", canvas.transform, false);
-        menu.downloadProgressBar = Add<Slider>("Progress", menu.downloadingPanelPopup.transform);
-        menu.downloadProgressBar.maxValue = 100;
+        menu.downloadProgressBar = ProgressBar(menu.downloadingPanelPopup.transform);
         menu.downloadPercentText = Label("Percent", menu.downloadingPanelPopup.transform);
         menu.downloadCancelConfirmationPopUp = MakeUI("Download Cancel Confirmation", canvas.transform, false);
         menu.downloadCompletePopup = MakeUI("Download Complete", canvas.transform, false);
@@ -276,6 +275,7 @@ public class MainMenuSettings
     public GameObject[] cars;
     public string[] packUrls = new string[3];
     public string promoImageUrl = string.Empty;
+    public string carsPackUrl = string.Empty;
     public bool lockedBuild = true;
     public bool overrideAssetBundles;
 }

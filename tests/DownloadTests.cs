@@ -40,15 +40,9 @@ public class DownloadTests : Host, IDisposable
 
     string StallUrl() { return (server = new StallServer()).Url; }
 
-    static MainMenu Start(string url, GameObject[] cars = null)
+    static MainMenu Start(string url)
     {
-        var settings = new MainMenuSettings { cars = cars ?? new[] { Scenes.CarPrefab("Hatchback") }, packUrls = new[] { url, url, url } };
-        Engine.RegisterScene("Menu", () => Scenes.DownloadsMenuScene(settings));
-        Engine.RegisterScene("Garage", () => { });
-        Engine.RegisterScene("Loading", () => { });
-        Engine.LoadScene("Menu");
-        Engine.Run(1.5f);
-        return MainMenu.menu;
+        return StartMenu(new MainMenuSettings { packUrls = new[] { url, url, url } }, Scenes.DownloadsMenuScene);
     }
 
     [Fact]
@@ -175,20 +169,19 @@ public class DownloadTests : Host, IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The menu's garage showing car 17, the cars pack's first car: cancelled mid-download, then complete.
     [Fact]
     public void CarsPackDownloadCancelledThenCompleteShowsThePackCar()
     {
         var cars = new GameObject[17];
-        cars[0] = Scenes.CarPrefab("Hatchback");
-        Start(packUrl, cars);
+        for (int i = 0; i < cars.Length; i++) cars[i] = Scenes.CarPrefab(i < 16 ? "Car " + i : "Pack Car");
+        MainMenu menu = StartMenu(new MainMenuSettings { cars = cars, carsPackUrl = StallUrl() }, Scenes.MainMenuWithGarage);
         PlayerPrefs.SetInt("Car", 16);
-        GameObject packCar = Scenes.CarPrefab("Pack Car");
-        string stallUrl = StallUrl();
-        Engine.RegisterScene("Cars Garage", () => Scenes.CarsPackGarage(packCar, stallUrl));
-        Application.LoadLevelAdditive("Cars Garage");
-        Engine.Run(0.1f);
+        menu.Garage("modes");
+        Engine.Frame();
         CarSelect garage = CarSelect.carSelect;
         Assert.True(garage.downloadCarsButton.activeSelf);
+        Assert.True(garage.currentCar == null);
 
         garage.DownloadCars();
         Assert.True(garage.downloadingProgressPanel.activeSelf);

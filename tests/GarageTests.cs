@@ -12,11 +12,8 @@ public class GarageTests : Host
     {
         GameObject[] cars = new GameObject[16];
         for (int i = 0; i < cars.Length; i++) cars[i] = Scenes.CarPrefab("Car " + i, i == 0 ? 0 : 500);
-        var settings = new MainMenuSettings { cars = cars };
-        Engine.RegisterScene("Menu", () => Scenes.MainMenuWithGarage(settings));
         Engine.RegisterScene("CarUnlocked", () => { });
-        Engine.LoadScene("Menu");
-        Engine.Run(1.5f);
+        StartMenu(new MainMenuSettings { cars = cars }, Scenes.MainMenuWithGarage);
         GameConstants.comingFromCarUnlockPopUp = false;
         LevelSelectionAnim.canSwitch = true;
         MainMenu.menu.GotoLevelSelect();

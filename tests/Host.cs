@@ -14,12 +14,13 @@ public abstract class Host
         Engine.Quiet = true;
     }
 
-    // Scene 0 with one car in the prefab container, loaded and run past MainMenu's Init.
-    protected static MainMenu StartMenu(MainMenuSettings settings = null)
+    // Scene 0 (by default as MainMenuScene builds it, with one car in the prefab container), loaded
+    // and run past MainMenu's Init.
+    protected static MainMenu StartMenu(MainMenuSettings settings = null, Action<MainMenuSettings> scene = null)
     {
         settings = settings ?? new MainMenuSettings();
         if (settings.cars == null) settings.cars = new[] { Scenes.CarPrefab("Hatchback") };
-        Engine.RegisterScene("Menu", () => Scenes.MainMenuScene(settings));
+        Engine.RegisterScene("Menu", () => (scene ?? Scenes.MainMenuScene)(settings));
         Engine.RegisterScene("Garage", () => { });
         Engine.RegisterScene("Loading", () => { });
         Engine.LoadScene("Menu");
