@@ -9,16 +9,21 @@ public static partial class Scenes
 {
     public static GameObject Make(string name, Transform parent = null, bool active = true)
     {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        go.SetActive(active);
-        return go;
+        return Place(new GameObject(name), parent, active);
     }
 
     public static GameObject MakeUI(string name, Transform parent = null, bool active = true)
     {
-        var go = new GameObject(name, typeof(RectTransform));
-        if (parent != null) go.transform.SetParent(parent, false);
+        return Place(new GameObject(name, typeof(RectTransform)), parent, active);
+    }
+
+    // At its parent's place, as the scene file holds it.
+    static GameObject Place(GameObject go, Transform parent, bool active)
+    {
+        go.transform.parent = parent;
+        go.transform.localPosition = Vector3.zero;
+        go.transform.localEulerAngles = Vector3.zero;
+        go.transform.localScale = Vector3.one;
         go.SetActive(active);
         return go;
     }

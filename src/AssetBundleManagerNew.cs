@@ -91,18 +91,8 @@ public class AssetBundleManagerNew : MonoBehaviour
             yield break;
         }
 
-        try
-        {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllBytes(CarsPackPath(), www.bytes);
-        }
-        catch (IOException e)
-        {
-            Debug.LogError("AssetBundleManagerNew: could not keep the cars pack: " + e.Message);
-            downloadPercentage = 0;
-            www.Dispose();
-            yield break;
-        }
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllBytes(CarsPackPath(), www.bytes);
         www.Dispose();
 
         downloadPercentage = 100;

@@ -122,13 +122,8 @@ public class LevelPackManager : MonoBehaviour
 
         if (packStatus[pack] == IS_DOWNLOADED)
         {
-            if (File.Exists(PackPath(pack)))
-            {
-                packStatus[pack] = IS_LOADED_IN_MEMORY;
-                return;
-            }
-            Debug.LogWarning("LevelPackManager: the cached pack " + pack + " is gone, downloading it again");
-            ForgetPack(pack);
+            packStatus[pack] = IS_LOADED_IN_MEMORY;
+            return;
         }
 
         if (packStatus[pack] == IS_DOWNLOADING && !downloadFailed[pack])
@@ -158,11 +153,6 @@ public class LevelPackManager : MonoBehaviour
         downloads[pack] = www;
         yield return www;
 
-        if (downloads[pack] != www)
-        {
-            yield break;
-        }
-
         if (!string.IsNullOrEmpty(www.error))
         {
             // Stays IS_DOWNLOADING: DloadProgress answers -1 and the screen cancels it.
@@ -171,17 +161,8 @@ public class LevelPackManager : MonoBehaviour
             yield break;
         }
 
-        try
-        {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllBytes(PackPath(pack), www.bytes);
-        }
-        catch (IOException e)
-        {
-            Debug.LogError("LevelPackManager: could not keep pack " + pack + ": " + e.Message);
-            downloadFailed[pack] = true;
-            yield break;
-        }
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllBytes(PackPath(pack), www.bytes);
 
         downloads[pack] = null;
         downloadRoutines[pack] = null;
@@ -274,16 +255,9 @@ public class LevelPackManager : MonoBehaviour
         StopPackDownload(pack);
         packStatus[pack] = NOT_DOWNLOADED;
         PlayerPrefs.DeleteKey(StatusKey(pack));
-        try
+        if (File.Exists(PackPath(pack)))
         {
-            if (File.Exists(PackPath(pack)))
-            {
-                File.Delete(PackPath(pack));
-            }
-        }
-        catch (IOException e)
-        {
-            Debug.LogError("LevelPackManager: could not remove pack " + pack + ": " + e.Message);
+            File.Delete(PackPath(pack));
         }
     }
 

@@ -5,7 +5,7 @@ public class UIManager : MonoBehaviour
 {
     public static UIManager ui;
     // The store page (opened by CarSelect.Lambo_RateUs).
-    public static string ITUNES_URL = "https://play.google.com/store/apps/details?id=com.ralnovan.highschooldt";
+    public static string ITUNES_URL = "http://bit.ly/highsdt_andr";
 
     public GameObject levelEndPanel;
     public GameObject fixingUpPanel;

@@ -32,16 +32,9 @@ public class YoyoImageCache : MonoBehaviour
             yield break;
         }
 
-        try
-        {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllBytes(YoYocaching.CachePath, www.bytes);
-            YoYocaching.yoyoLoaded = true;
-        }
-        catch (IOException e)
-        {
-            Debug.LogError("YoyoImageCache: could not keep the promo image: " + e.Message);
-        }
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllBytes(YoYocaching.CachePath, www.bytes);
+        YoYocaching.yoyoLoaded = true;
         www.Dispose();
     }
 }

@@ -19,7 +19,7 @@ public static class IT_Gesture
 	public delegate void SwipeHandler (SwipeInfo sw);
 
 	// Drags shorter than this (pixels) are taps, not swipes.
-	public static float minSwipeDistance = 10f;
+	const float minSwipeDistance = 10f;
 
 	static SwipeHandler swipeEnd;
 	static bool dragging;
@@ -60,7 +60,6 @@ public static class IT_Gesture
 	{
 		swipeEnd = null;
 		dragging = false;
-		minSwipeDistance = 10f;
 		Engine.PerFrame -= WatchInput;
 	}
 }

@@ -28,8 +28,9 @@ public static class MoPub
 		public bool visible;
 	}
 
+	const float bannerHeight = 150f;      // pixels reported when a banner loads (50dp at 3x)
+
 	// Host/test side ---------------------------------------------------------------
-	public static float bannerHeight = 150f;      // pixels reported when a banner loads (50dp at 3x)
 	public static Dictionary<string, Banner> banners = new Dictionary<string, Banner> ();
 	public static HashSet<string> interstitialsReady = new HashSet<string> ();
 	public static List<string> interstitialsShown = new List<string> ();
@@ -83,7 +84,6 @@ public static class MoPub
 
 	internal static void ResetStandIn ()
 	{
-		bannerHeight = 150f;
 		banners.Clear ();
 		interstitialsReady.Clear ();
 		interstitialsShown.Clear ();

@@ -13,10 +13,8 @@ namespace UnityEngine
         public const int FirstNamedSceneIndex = 261;   // after the levels "1" to "260"
 
         public static readonly List<string> OpenedUrls = new List<string>();
-        public static readonly List<string> Logs = new List<string>();
         public static readonly List<string> Errors = new List<string>();
         public static readonly List<Exception> Exceptions = new List<Exception>();
-        public static bool QuitCalled;
         public static bool Quiet;
         internal static readonly List<Task> downloads = new List<Task>();
 
@@ -31,13 +29,12 @@ namespace UnityEngine
             PlayerPrefs.values.Clear();
             PlayerPrefs.file = null;
             Input.Reset();
-            OpenedUrls.Clear(); Logs.Clear(); Errors.Clear(); Exceptions.Clear();
-            QuitCalled = false;
+            OpenedUrls.Clear(); Errors.Clear(); Exceptions.Clear();
             Application.logCallback = null;
             Application.reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Application.dataPath = null;
             AudioListener.volume = 1f;
-            Screen.w = 1280; Screen.h = 720;
+            Screen.w = 1280;
             SystemInfo.memory = 2048;
             QualitySettings.level = 5;
             Random.rng = new System.Random(1);
@@ -105,7 +102,6 @@ namespace UnityEngine
         public static void MouseDown(int button = 0) { Input.mouseHeld[button] = true; Input.mouseDown[button] = true; }
         public static void MouseUp(int button = 0) { Input.mouseHeld[button] = false; Input.mouseUp[button] = true; }
         public static void PressKey(KeyCode key) { Input.down.Add(key); }
-        public static int TouchCount { get { return Input.touches; } set { Input.touches = value; } }
         public static Vector3 Acceleration { get { return Input.accel; } set { Input.accel = value; } }
 
         public static bool Online
@@ -117,18 +113,6 @@ namespace UnityEngine
         // A file that PlayerPrefs.Save writes and that is read back when it is named.
         public static string PlayerPrefsFile { get { return PlayerPrefs.file; } set { PlayerPrefs.file = value; PlayerPrefs.Load(); } }
         public static string PersistentDataPath { get { return Application.persistentDataPath; } set { Application.dataPath = value; } }
-        public static int ScreenWidth { get { return Screen.w; } set { Screen.w = value; } }
-        public static int ScreenHeight { get { return Screen.h; } set { Screen.h = value; } }
-        public static int SystemMemorySize { get { return SystemInfo.memory; } set { SystemInfo.memory = value; } }
-
-        public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
-        public static void ApplicationFocus(bool focus) { Broadcast("OnApplicationFocus", focus); }
-
-        static void Broadcast(string message, object arg)
-        {
-            foreach (MonoBehaviour mb in Runtime.behaviours.ToArray())
-                if (!mb.destroyed && mb.go.activeInHierarchy) Runtime.Call(mb, message, arg);
-        }
 
         public static string AnimatorState(Animator animator) { return animator.state; }
 

@@ -14,22 +14,15 @@ namespace UnityEngine
     {
         internal string state;
         public AnimatorUpdateMode updateMode;
-        public float speed = 1f;
         public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer) { state = stateName; }
     }
 
     public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
-        internal bool playing;
         public AudioClip clip;
-        public float volume = 1f;
         public float spatialBlend;
-        public bool loop;
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
     }
 
     public sealed class AudioListener : Behaviour
@@ -59,7 +52,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        public Material(Material source) { objectName = source.name; color = source.color; }
         internal Material(string name) { objectName = name; }
     }
 
@@ -67,7 +59,6 @@ namespace UnityEngine
     {
         internal bool enabledFlag = true;
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
-        public Material material;
     }
 
     public class MeshRenderer : Renderer { }
@@ -123,7 +114,6 @@ namespace UnityEngine
         {
             return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, objectName = texture != null ? texture.name : string.Empty };
         }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
     }
 
     // Fetches file:// and http:// addresses for real, on a background task.
@@ -188,8 +178,6 @@ namespace UnityEngine
         public float progress { get { return Volatile.Read(ref fraction); } }
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done && err == null ? data : new byte[0]; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public override bool keepWaiting { get { return !done; } }
         public void Dispose() { cancel.Cancel(); }
     }

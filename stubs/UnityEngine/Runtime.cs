@@ -302,14 +302,14 @@ namespace UnityEngine
             return null;
         }
 
-        internal static void SendMessage(GameObject go, string name, object value, bool hasValue)
+        internal static void SendMessage(GameObject go, string name, object value)
         {
             if (!go.activeInHierarchy) return;
             bool received = false;
             foreach (Component c in go.components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
-                MethodInfo m = hasValue ? FindMethod(mb.GetType(), name, 1) : null;
+                MethodInfo m = FindMethod(mb.GetType(), name, 1);
                 if (m != null && (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
                 {
                     received = true; Invoke(mb, m, new[] { value }); continue;
@@ -328,7 +328,7 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour mb, string method)
         {
-            invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method));
+            invokes.RemoveAll(i => i.owner == (object)mb && i.method == method);
         }
 
         static void RunInvokes()

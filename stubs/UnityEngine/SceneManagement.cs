@@ -8,8 +8,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
         public string name { get { return data?.name; } }
         public bool IsValid() { return data != null; }
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
         public override bool Equals(object o) { return o is Scene s && s.data == data; }
         public override int GetHashCode() { return data?.GetHashCode() ?? 0; }
     }
@@ -40,6 +38,5 @@ namespace UnityEngine.SceneManagement
             if (go.transform.parent == null && scene.data != null) Runtime.MoveToScene(go, scene.data);
         }
         public static bool UnloadScene(string sceneName) { return Runtime.Unload(GetSceneByName(sceneName).data); }
-        public static bool UnloadScene(Scene scene) { return Runtime.Unload(scene.data); }
     }
 }

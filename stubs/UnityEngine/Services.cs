@@ -17,12 +17,7 @@ namespace UnityEngine
         public static int frameCount { get { return Runtime.frameCount; } }
     }
 
-    public enum KeyCode
-    {
-        None, Backspace, Tab, Return, Escape, Space, LeftShift, RightShift, LeftControl, UpArrow, DownArrow, LeftArrow, RightArrow,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0, Mouse1
-    }
+    public enum KeyCode { Escape, LeftShift, H, P, T }
 
     public static class Input
     {
@@ -102,7 +97,7 @@ namespace UnityEngine
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXEditor, Android }
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Application
@@ -114,17 +109,15 @@ namespace UnityEngine
 
         public static void LoadLevel(int index) { Runtime.RequestLoad(Runtime.Lookup(index), index.ToString(), false); }
         public static void LoadLevel(string name) { Runtime.RequestLoad(Runtime.Lookup(name), name, false); }
-        public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return new AsyncOperation(); }
         public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
         public static void LoadLevelAdditive(int index) { Runtime.RequestLoad(Runtime.Lookup(index), index.ToString(), true); }
         public static void LoadLevelAdditive(string name) { Runtime.RequestLoad(Runtime.Lookup(name), name, true); }
-        public static AsyncOperation LoadLevelAdditiveAsync(int index) { LoadLevelAdditive(index); return new AsyncOperation(); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { LoadLevelAdditive(name); return new AsyncOperation(); }
         public static int loadedLevel { get { return Runtime.loadedLevel; } }
         public static string loadedLevelName { get { return Runtime.loadedLevelName; } }
 
         public static void OpenURL(string url) { Engine.OpenedUrls.Add(url); }
-        public static void Quit() { Engine.QuitCalled = true; }
+        public static void Quit() { }
         public static NetworkReachability internetReachability { get { return reachability; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static int targetFrameRate { get; set; } = -1;
@@ -146,7 +139,6 @@ namespace UnityEngine
 
         static void Write(LogType type, string message)
         {
-            Engine.Logs.Add(message);
             if (!Engine.Quiet) Console.WriteLine(message);
             if (inCallback) return;   // a log written by the callback does not call it again
             inCallback = true;
@@ -165,9 +157,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        internal static int w = 1280, h = 720;
+        internal static int w = 1280;
         public static int width { get { return w; } }
-        public static int height { get { return h; } }
     }
 
     public static class SystemInfo

@@ -1,6 +1,6 @@
 // Stand-in for the Prime31 Etcetera plugin (native Android dialogs, review prompt, e-mail
-// composer, runtime permissions): nothing is shown; each request is remembered so that
-// the host can read it and press an alert's button.
+// composer, runtime permissions, never granted): nothing is shown; alerts, review requests
+// and e-mails are remembered so that the host can read them and press an alert's button.
 using System;
 using System.Collections.Generic;
 
@@ -40,20 +40,11 @@ namespace Prime31
 			public bool isHTML;
 		}
 
-		public class PermissionRequest
-		{
-			public string[] permissions;
-			public int requestCode;
-		}
-
 		// Host/test side -------------------------------------------------------------
 		public static Alert lastAlert;                 // the open alert (null when none or after a press)
 		public static List<Alert> alerts = new List<Alert> ();   // every alert shown
 		public static ReviewRequest lastReviewRequest;
 		public static List<Email> emails = new List<Email> ();
-		public static List<PermissionRequest> permissionRequests = new List<PermissionRequest> ();
-		public static HashSet<string> grantedPermissions = new HashSet<string> ();
-		public static HashSet<string> rationalePermissions = new HashSet<string> ();
 
 		// Presses a button of the open alert: closes it and raises alertButtonClickedEvent(text).
 		// Returns false when no open alert has a button with that text.
@@ -92,19 +83,19 @@ namespace Prime31
 			emails.Add (new Email { toAddress = toAddress, subject = subject, text = text, isHTML = isHTML });
 		}
 
+		// The device's user grants nothing and is never shown a rationale.
 		public static bool checkSelfPermission (string permission)
 		{
-			return grantedPermissions.Contains (permission);
+			return false;
 		}
 
 		public static bool shouldShowRequestPermissionRationale (string permission)
 		{
-			return !grantedPermissions.Contains (permission) && rationalePermissions.Contains (permission);
+			return false;
 		}
 
 		public static void requestPermissions (string[] permissions, int requestCode)
 		{
-			permissionRequests.Add (new PermissionRequest { permissions = (string[])permissions.Clone (), requestCode = requestCode });
 		}
 
 		internal static void ResetStandIn ()
@@ -113,9 +104,6 @@ namespace Prime31
 			alerts.Clear ();
 			lastReviewRequest = null;
 			emails.Clear ();
-			permissionRequests.Clear ();
-			grantedPermissions.Clear ();
-			rationalePermissions.Clear ();
 		}
 	}
 }

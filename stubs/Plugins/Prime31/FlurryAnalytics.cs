@@ -1,5 +1,5 @@
-// Stand-in for the Prime31 Flurry Analytics plugin: nothing is sent; the session, user
-// id and every logged event are kept for the host to read.
+// Stand-in for the Prime31 Flurry Analytics plugin: nothing is sent; every logged event is
+// kept for the host to read.
 using System;
 using System.Collections.Generic;
 
@@ -14,19 +14,15 @@ namespace Prime31
 		}
 
 		// Host/test side (read) ------------------------------------------------------
-		public static string apiKey;                 // null until startSession
-		public static string userId;
 		public static List<LoggedEvent> events = new List<LoggedEvent> ();
 		// ------------------------------------------------------------------------------
 
 		public static void startSession (string apiKey, bool enableCrashReporting)
 		{
-			FlurryAnalytics.apiKey = apiKey;
 		}
 
 		public static void setUserID (string userId)
 		{
-			FlurryAnalytics.userId = userId;
 		}
 
 		public static void logEvent (string eventName)
@@ -42,8 +38,6 @@ namespace Prime31
 
 		internal static void ResetStandIn ()
 		{
-			apiKey = null;
-			userId = null;
 			events.Clear ();
 		}
 	}

@@ -15,7 +15,7 @@ namespace Prime31
 
 	public class GooglePurchase
 	{
-		public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+		public enum GooglePurchaseState { Purchased, Refunded }
 
 		public string productId;
 		public GooglePurchaseState purchaseState;
@@ -40,32 +40,24 @@ namespace Prime31
 		public static List<GooglePurchase> androidPurchasedItems = new List<GooglePurchase> ();
 
 		// Host/test side -------------------------------------------------------------
-		// Whether the device supports billing: init raises billingSupportedEvent a frame later when true.
-		public static bool billingSupported = true;
 		// The next purchase is paid (then it goes back to false). Only a test sets it.
 		public static bool nextPurchaseSucceeds;
 		// Price shown for a product: prices[id] when the host set one, else defaultPrice.
 		public static Dictionary<string, string> prices = new Dictionary<string, string> ();
 		public static string defaultPrice = "$0.99";
 		public static string currencyCode = "USD";
-		// What the game did: the key given to init, and each product id it tried to buy.
-		public static string publicKey;
+		// What the game did: each product id it tried to buy.
 		public static List<string> purchaseRequests = new List<string> ();
 		// ------------------------------------------------------------------------------
 
+		// Billing is supported: billingSupportedEvent is raised a frame later.
 		public static void init (string androidPublicKey)
 		{
-			publicKey = androidPublicKey;
-			if (billingSupported)
-				NextFrame.Post (GoogleIABManager.RaiseBillingSupported);
+			NextFrame.Post (GoogleIABManager.RaiseBillingSupported);
 		}
 
 		public static void requestProductData (string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
 		{
-			if (publicKey == null || !billingSupported) {
-				completionHandler (null);
-				return;
-			}
 			var products = new List<IAPProduct> ();
 			foreach (string id in androidSkus ?? new string[0]) {
 				string price;
@@ -92,12 +84,10 @@ namespace Prime31
 		internal static void ResetStandIn ()
 		{
 			androidPurchasedItems.Clear ();
-			billingSupported = true;
 			nextPurchaseSucceeds = false;
 			prices.Clear ();
 			defaultPrice = "$0.99";
 			currencyCode = "USD";
-			publicKey = null;
 			purchaseRequests.Clear ();
 		}
 	}

@@ -1,6 +1,6 @@
 // Stand-in for the Simple Waypoint System plugin's minimalMove: after StartMove() the
 // object moves at `speed` towards each of its waypoints in turn, facing the next one,
-// and stops at the last (or starts over when `loop` is set).
+// and stops at the last.
 using UnityEngine;
 
 namespace SWS
@@ -9,10 +9,9 @@ namespace SWS
 	{
 		public Transform[] waypoints;
 		public float speed = 5f;
-		public bool loop;
 
-		[HideInInspector] public bool moving;
-		[HideInInspector] public int currentPoint;
+		bool moving;
+		int currentPoint;
 
 		public void StartMove ()
 		{
@@ -42,12 +41,8 @@ namespace SWS
 		void NextPoint ()
 		{
 			currentPoint++;
-			if (currentPoint >= waypoints.Length) {
-				if (loop)
-					currentPoint = 0;
-				else
-					moving = false;
-			}
+			if (currentPoint >= waypoints.Length)
+				moving = false;
 		}
 	}
 }
