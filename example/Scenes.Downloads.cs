@@ -1,12 +1,12 @@
 // The host's part for the content packs (job 4): the main menu with the car test chapter's
-// download popups and the free drive mode with DownloadManager's popup.
+// download popups.
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
     // Scene 0 as MainMenuScene builds it, plus the car test chapter (level 185, a level of the
-    // third pack, on the licence test's pattern 1) and the free drive "day" mode.
+    // third pack, on the licence test's pattern 1).
     public static void DownloadsMenuScene(MainMenuSettings settings)
     {
         MainMenuScene(settings);
@@ -25,11 +25,6 @@ public static partial class Scenes
         levels.downloadProgressBar = ProgressBar(levels.downloadingPanelPopup.transform);
         levels.downloadCancelConfirmationPopUp = MakeUI("Download Cancel Confirmation", levels.transform, false);
         levels.downloadCompletePopup = MakeUI("Download Complete", levels.transform, false);
-
-        FreeMode day = MakeUI("Day", menu.modeselctionscreen.GetComponent<ModeselectionScript>().LevelSelectPanel.transform).AddComponent<FreeMode>();
-        day.Modes = FreeMode.modes.day;
-        DownloadManager downloads = MakeUI("DownloadManager", canvas).AddComponent<DownloadManager>();
-        downloads.downloadConfirmationPopUp = Popup("Download Confirmation", downloads.transform, out downloads.downloadText);
     }
 
     static GameObject Popup(string name, Transform parent, out Text text)

@@ -113,16 +113,16 @@ public class ChapterTests : Host
 
     // With the packs downloaded, each opener opens its chapter only once it is unlocked.
     [Theory]
-    [InlineData("OpenBasementParking", "basementParking", "unlockbase", 1, GameConstants.Modes.Parking_garage, 21)]
-    [InlineData("OpencarTest", "carTest", "unlockCarTest", 2, GameConstants.Modes.Car_test, 41)]
-    [InlineData("opencity", "cityTest", "unlockCity", 3, GameConstants.Modes.City_test, 61)]
-    [InlineData("opencity1", "newCity1", "unlockCity1", 7, GameConstants.Modes.New_City1, 201)]
-    [InlineData("opencity2", "newCity2", "unlockCity2", 8, GameConstants.Modes.New_City2, 221)]
-    [InlineData("opencity3", "newCity3", "unlockCity3", 9, GameConstants.Modes.New_City3, 241)]
-    [InlineData("openSnow", "snowLevel", "unlockSnow", 5, GameConstants.Modes.Snow, 101)]
-    [InlineData("openRain", "rainLevel", "unlockRain", 4, GameConstants.Modes.Rain, 81)]
-    [InlineData("openRoadSigns", "roadSignsLevel", "unlockroadsigns", 6, GameConstants.Modes.Road_Signs, 121)]
-    public void OpenerShowsItsChapterOnlyWhenUnlocked(string opener, string panel, string key, int theme, GameConstants.Modes mode, int firstLevel)
+    [InlineData("OpenBasementParking", "basementParking", "unlockbase", 1, GameConstants.Modes.Parking_garage, 21, false)]
+    [InlineData("OpencarTest", "carTest", "unlockCarTest", 2, GameConstants.Modes.Car_test, 41, false)]
+    [InlineData("opencity", "cityTest", "unlockCity", 3, GameConstants.Modes.City_test, 61, true)]
+    [InlineData("opencity1", "newCity1", "unlockCity1", 7, GameConstants.Modes.New_City1, 201, true)]
+    [InlineData("opencity2", "newCity2", "unlockCity2", 8, GameConstants.Modes.New_City2, 221, true)]
+    [InlineData("opencity3", "newCity3", "unlockCity3", 9, GameConstants.Modes.New_City3, 241, true)]
+    [InlineData("openSnow", "snowLevel", "unlockSnow", 5, GameConstants.Modes.Snow, 101, true)]
+    [InlineData("openRain", "rainLevel", "unlockRain", 4, GameConstants.Modes.Rain, 81, true)]
+    [InlineData("openRoadSigns", "roadSignsLevel", "unlockroadsigns", 6, GameConstants.Modes.Road_Signs, 121, true)]
+    public void OpenerShowsItsChapterOnlyWhenUnlocked(string opener, string panel, string key, int theme, GameConstants.Modes mode, int firstLevel, bool opensFirstLevel)
     {
         for (int pack = 0; pack < 2; pack++)
         {
@@ -143,7 +143,8 @@ public class ChapterTests : Host
         Assert.True(chapter.activeSelf && !menu.modeselctionscreen.activeSelf);
         Assert.Equal(theme, GameConstants.themeNumber);
         Assert.Equal(mode, GameConstants.constants.currentMode);
-        Assert.True(GameConstants.lastPlayedLevel == firstLevel || PlayerPrefs.GetInt("Level" + firstLevel) == 1);
+        Assert.Equal(opensFirstLevel ? 0 : firstLevel, GameConstants.lastPlayedLevel);
+        Assert.Equal(opensFirstLevel ? 1 : 0, PlayerPrefs.GetInt("Level" + firstLevel));
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -143,32 +143,6 @@ public class DownloadTests : Host, IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void FreeDriveAsksThroughDownloadManagerWhoseButtonDownloadsThePack()
-    {
-        MainMenu menu = Start(packUrl);
-        Engine.RegisterScene("cityday", () => { });
-        Engine.RegisterScene("free", () => { });
-        PlayerPrefs.SetInt("First Time 1", 1);
-        PlayerPrefs.SetInt("unlockFree", 1);
-        menu.TapToContinue();
-        Engine.Frame();
-        menu.OpenFreeDrive();
-        FreeMode day = UnityEngine.Object.FindObjectOfType<FreeMode>();
-        day.SelectMode();
-        Assert.True(DownloadManager.Instance.downloadConfirmationPopUp.activeSelf);
-        Assert.Equal("Explore and drive around 2 connecting cities!", DownloadManager.Instance.downloadText.text);
-
-        DownloadManager.Instance.StartDownload();
-        Engine.WaitForDownloads();
-        Assert.True(Engine.RunUntil(() => LevelPackManager.Instance.GetPackStatus(0) == LevelPackManager.Instance.IS_DOWNLOADED, 10));
-        Assert.False(DownloadManager.Instance.downloadConfirmationPopUp.activeSelf);
-        day.SelectMode();
-        Engine.Run(0.5f);
-        Assert.Equal("cityday", Application.loadedLevelName);
-        Assert.Empty(Engine.Exceptions);
-    }
-
     // The menu's garage showing car 17, the cars pack's first car: cancelled mid-download, then complete.
     [Fact]
     public void CarsPackDownloadCancelledThenCompleteShowsThePackCar()

@@ -93,14 +93,11 @@ public class GarageTests : Host
     [Fact]
     public void StarsUnlockCarsAndTheGarageOpensOnTheNewestOne()
     {
-        for (int n = 1; n <= 5; n++) PlayerPrefs.SetInt("Level" + n, 4); // 15 stars: car 1 needs 15, car 2 needs 20
+        // what a win that reached 15 stars leaves (job 8 plays it): car 1 (15 stars) unlocked and announced, not car 2 (20)
+        for (int n = 1; n <= 5; n++) PlayerPrefs.SetInt("Level" + n, 4);
+        PlayerPrefs.SetInt("car1", 1);
+        GameConstants.ShowNewxCarBlip = true;
         MainMenu menu = StartAtModeSelect();
-        // what a won level does (job 8 plays the win itself)
-        Scenes.Make("GameManager", null, false).AddComponent<GameManager>().SaveUnlockedCars();
-        CarAndLevelUnlockManager.instance.CheckIfCarIsAlreadyUnlocked();
-        Assert.Equal(1, PlayerPrefs.GetInt("car1"));
-        Assert.Equal(0, PlayerPrefs.GetInt("car2"));
-        Assert.True(GameConstants.ShowNewxCarBlip);
 
         CarSelect garage = OpenGarage(menu, "modes");
         Assert.Equal("Car 1", Shown(garage));

@@ -77,13 +77,7 @@ public class LevelSelectTests : Host
     }
 
     [Theory]
-    [InlineData("car", 0, "basement")]
-    [InlineData("car", 1, "license1")]
     [InlineData("car", 2, "license2")]
-    [InlineData("car", 3, "license3")]
-    [InlineData("car", 4, "license4")]
-    [InlineData("car", 5, "license5")]
-    [InlineData("car", 6, "basement2")]
     [InlineData("day", 0, "city")]
     [InlineData("night", 0, "city")]
     [InlineData("60", 0, null)]

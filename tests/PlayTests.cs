@@ -83,6 +83,9 @@ public class PlayTests : Host
         Assert.Equal("3", end.starCount.text);
         Assert.False(end.loseScreen.activeSelf);
         Assert.True(Logged("LT - Win Level 1"));
+        Engine.Run(2f);
+        Assert.Equal(new[] { GameConstants.NOVICE_DRIVER, GameConstants.THE_PERFECTIONISRT }, PlayGameServices.unlockedAchievements);
+        Assert.Equal(2, PlayerPrefs.GetInt("AchivementCount"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -113,6 +116,7 @@ public class PlayTests : Host
         Assert.False(UIManager.ui.controls.activeSelf);
         Assert.False(UIManager.ui.nextButton.interactable);
         Assert.Equal("Out of time", FlurryAnalytics.events.Find(e => e.name == "LT - Lose Level 1").parameters["Reason to lose "]);
+        Assert.Equal(new[] { GameConstants.RECKLESS_OPERATOR }, PlayGameServices.unlockedAchievements);
         Assert.Empty(Engine.Exceptions);
     }
 

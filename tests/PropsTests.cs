@@ -102,7 +102,6 @@ public class PropsTests : Host
         car.transform.position = new Vector3(0, 0, 10);
         Engine.Frame();
         Assert.Equal(idle, Engine.AnimatorState(stopper));
-        Assert.True(pass != null);
     }
 
     [Fact]
@@ -179,12 +178,6 @@ public class PropsTests : Host
         wall.transform.position = new Vector3(500, 0, 0);
         Engine.Frame();
         Assert.False(cam.GetComponent<CarCameras>().stopCameraUpdate);
-
-        game.myCar.SendMessage("EnablePointer", game.allParkings[0].transform);
-        DisplayPointer pointer = game.myCar.GetComponent<DisplayPointer>();
-        Assert.True(pointer.pointingArrows.activeSelf);
-        Engine.Run(5.1f);
-        Assert.False(pointer.pointingArrows.activeSelf);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using Prime31;
 using UnityEngine;
 using Xunit;
 using static Scenes;
@@ -9,10 +10,12 @@ public class RoadRulesTests : Host
     GameManager game;
     UIManager ui => UIManager.ui;
 
-    // Scene 0 (GameConstants), then the level's scenes "license1" + "1" with the rules `build` puts on the road.
+    // Scene 0 and its chapter screen (which restores what the store reports as owned), then the level's
+    // scenes "license1" + "1" with the rules `build` puts on the road.
     void Level(Action build, int lives = 3)
     {
-        StartMenu();
+        StartMenu().GotoLevelSelect();
+        Engine.Frame();
         Engine.RegisterScene("license1", LevelBaseScene);
         Engine.RegisterScene("1", () => { LevelScene(2, 1000); build(); });
         Application.LoadLevel("license1");
@@ -191,7 +194,8 @@ public class RoadRulesTests : Host
     [InlineData("uturn", 1, 1, 0, true)]
     public void LivesShieldComboAndRevives(string rule, int lives, int revives, int livesAfter, bool lost)
     {
-        GameConstants.ComboPurchased = rule.EndsWith("combo");
+        if (rule.EndsWith("combo"))
+            IAP.androidPurchasedItems.Add(new GooglePurchase { productId = GameConstants.purchaseIds[3], purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
         GameConstants.isReviveOn = revives >= 0;
         GameConstants.Revives = revives;
         Level(() =>

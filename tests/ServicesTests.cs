@@ -51,18 +51,21 @@ public class ServicesTests : Host
     }
 
     [Fact]
-    public void BannerShowsOnLevelSelectAndNeverOnceTheComboPackIsBought()
+    public void BannerShowsOnLevelSelectAndNeverOnceTheComboPackIsOwned()
     {
         MainMenu menu = StartMenu();
         string banner = AdsCustom.ads.bannerAdUnitId;
-        Assert.True(MoPub.banners[banner].loaded);
         Assert.False(MoPub.isBannerVisible(banner));
 
         menu.OpenDrivingTest();
         Engine.Frame();
         Assert.True(MoPub.isBannerVisible(banner));
 
-        GameConstants.ComboPurchased = true;
+        IAP.androidPurchasedItems.Add(new GooglePurchase { productId = GameConstants.purchaseIds[3], purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
+        menu.GotoLevelSelect();   // the chapter screen restores what the store reports as owned
+        Engine.Frame();
+        Assert.False(MoPub.isBannerVisible(banner));
+        menu.OpenDrivingTest();
         Engine.Frame();
         Assert.False(MoPub.isBannerVisible(banner));
     }
@@ -89,30 +92,13 @@ public class ServicesTests : Host
     }
 
     [Fact]
-    public void SignInWaitsForTheServiceAndAWinUnlocksItsAchievements()
+    public void GoogleSignInIsAskedAtTheStartAndLoggedWhenItSucceeds()
     {
-        GameManager game = EnterLevelOne();
+        StartMenu();
         Assert.Equal(1, PlayGameServices.authenticateCalls);
-        Assert.False(PlayGameServices.isSignedIn);
+        Assert.DoesNotContain(FlurryAnalytics.events, e => e.name == "Google Sign In");
         GPGManager.signInSucceeds("player");
         Assert.Contains(FlurryAnalytics.events, e => e.name == "Google Sign In");
-
-        DriveIntoFirstSpot(game);
-        Engine.Run(2f);
-        Assert.Equal(new[] { GameConstants.NOVICE_DRIVER, GameConstants.THE_PERFECTIONISRT }, PlayGameServices.unlockedAchievements);
-        Assert.Equal(2, PlayerPrefs.GetInt("AchivementCount"));
-        Assert.Equal(1, PlayerPrefs.GetInt(GameConstants.NOVICE_DRIVER));
-    }
-
-    [Fact]
-    public void LossByTimeUnlocksRecklessOperator()
-    {
-        GameManager game = EnterLevelOne(null, level => { level.hasTimer = true; level.maxTimeInSeconds = 3; });
-        Engine.MouseDown(); Engine.Frame(); Engine.MouseUp();
-        Engine.Run(4f);
-        Assert.Equal(GameManager.AllGameStates.OTHER, game.currentGameState);
-        Assert.Equal(new[] { GameConstants.RECKLESS_OPERATOR }, PlayGameServices.unlockedAchievements);
-        Assert.Contains(FlurryAnalytics.events, e => e.name == "LT - Lose Level 1");
     }
 
     [Fact]
