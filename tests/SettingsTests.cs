@@ -42,16 +42,24 @@ public class SettingsTests : Host
         Assert.False(menu.modeselctionscreen.activeSelf);
         Assert.True(settings.controlsPanel.activeSelf);
 
-        settings.SelectRHC();
-        Assert.False(settings.RHC.interactable);
+        settings.SelectAccelerometer();
+        Assert.Equal(3, PlayerPrefs.GetInt("drive"));
         settings.GoBack();
         Engine.Frame();
         Assert.True(menu.modeselctionscreen.activeSelf);
         Assert.True(Settings.settings == null);
 
         LoadLevel();
-        Assert.Equal(GameManager.allDrives.RIGHT_HAND, GameManager.gameManager.currentDrive);
-        Assert.Equal(UIManager.ui.rightWheelPlace.position, UIManager.ui.steeringWheel.transform.position);
+        GameManager game = GameManager.gameManager;
+        Assert.Equal(GameManager.allDrives.ACCELEROMETER, game.currentDrive);
+        Assert.False(UIManager.ui.steeringWheel.activeSelf);
+        // tilting the device turns the car
+        GameConstants.tiltSensitivity = 1f;
+        Engine.Acceleration = new Vector3(1, 0, 0);
+        Engine.MouseDown(); Engine.Frame(); Engine.MouseUp(); Engine.Frame();
+        UIManager.ui.Accelerator(1);
+        Engine.Run(2f);
+        Assert.True(Mathf.Abs(game.myCar.transform.position.x) > 0.5f);
         Assert.Empty(Engine.Exceptions);
     }
 
