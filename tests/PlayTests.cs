@@ -212,6 +212,22 @@ public class PlayTests : Host
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The app sent to the background with the accelerator held: the pedal is let go and the car slows down.
+    [Fact]
+    public void PausingTheAppReleasesTheAccelerator()
+    {
+        GameManager game = StartLevel();
+        Tap();
+        UIManager.ui.Accelerator(1);
+        Engine.Run(1f);
+        float moving = game.myCar.speed;
+        Assert.True(moving > 1f);
+        Engine.ApplicationPause(true);
+        Engine.Run(1f);
+        Assert.True(game.myCar.speed < moving);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void NextLoadsTheNextLevelBehindTheLoadingScreenAndHomeGoesToTheMenu()
     {

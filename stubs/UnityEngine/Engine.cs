@@ -114,6 +114,15 @@ namespace UnityEngine
         public static string PlayerPrefsFile { get { return PlayerPrefs.file; } set { PlayerPrefs.file = value; PlayerPrefs.Load(); } }
         public static string PersistentDataPath { get { return Application.persistentDataPath; } set { Application.dataPath = value; } }
 
+        public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
+        public static void ApplicationFocus(bool focus) { Broadcast("OnApplicationFocus", focus); }
+
+        static void Broadcast(string message, object arg)
+        {
+            foreach (MonoBehaviour mb in Runtime.behaviours.ToArray())
+                if (!mb.destroyed && mb.go.activeInHierarchy) Runtime.Call(mb, message, arg);
+        }
+
         public static string AnimatorState(Animator animator) { return animator.state; }
 
         // Blocks until the WWW fetches in flight have ended (they run in real time).
