@@ -256,6 +256,7 @@ public class CarSelect : MonoBehaviour {
 		}
 		
 		Destroy(currentCar);
+		currentCar = null;
         if (counter == 0)
         {
             currentCar = (GameObject)Instantiate(CarsPrefabContainerBundle.instance != null ? CarsPrefabContainerBundle.instance.allCars[0] : CarsPrefabContainer.instance.allCars[0], carOrigin.position, carOrigin.rotation);
@@ -336,6 +337,7 @@ public class CarSelect : MonoBehaviour {
 		}
 
 		Destroy (currentCar);
+		currentCar = null;
 
 		Debug.Log ("counter :"+counter);
 

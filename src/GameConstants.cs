@@ -126,6 +126,7 @@ public class GameConstants : MonoBehaviour
 			constants = this;
 		} else if (constants != this) {
 			Destroy (gameObject);
+			return;
 		}
 
 		tiltSensitivity = PlayerPrefs.GetFloat ("sensitivity", 1.0f);
@@ -327,12 +328,13 @@ public class GameConstants : MonoBehaviour
 
 	public int _gamePlayCount {
 		get{
-			int savedCount = PlayerPrefs.GetInt ("gameplaycount");
-			gameplayCount += savedCount;
-			PlayerPrefs.SetInt ("gameplaycount", gameplayCount);
-			return gameplayCount;
+			int savedCount = PlayerPrefs.GetInt ("gameplaycount") + gameplayCount - gameplayCountSaved;
+			gameplayCountSaved = gameplayCount;
+			PlayerPrefs.SetInt ("gameplaycount", savedCount);
+			return savedCount;
 		}
 	}
+	int gameplayCountSaved;
 
 	public static string curentmode=string.Empty;
 	

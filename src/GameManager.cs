@@ -564,6 +564,11 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        MoPubManager.onAdLoadedEvent -= _adViewDidLoadAdEvent;
+    }
+
     void TakeInput()
     {
     }

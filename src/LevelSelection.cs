@@ -133,6 +133,7 @@ public class LevelSelection : MonoBehaviour {
         if (output.Contains("couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded."))
         {
             Prime31.EtceteraAndroid.showAlert("Oops! We’re stuck in a traffic jam.", "This can happen if there is insufficient space on your device, or there is an error with the downloads. \n Tap Reset to clear downloads and try again.", "Reset", "Not Now");
+            Prime31.EtceteraAndroidManager.alertButtonClickedEvent -= TakeUserToTheIntro;
             Prime31.EtceteraAndroidManager.alertButtonClickedEvent += TakeUserToTheIntro;
         }
     }
@@ -303,6 +304,8 @@ public class LevelSelection : MonoBehaviour {
         else if (button.licensePattern == 6)
             mode = "basement2";
 
+        //new level mode change
+        GameConstants.constants.freeMode = FreeMode.modes.none;
 
         if (MainMenu.menu.overrideAssetBundles)
         {
@@ -311,9 +314,6 @@ public class LevelSelection : MonoBehaviour {
 
             return;
         }
-
-        //new level mode change
-        GameConstants.constants.freeMode = FreeMode.modes.none;
 
         var isLicenseLevelAfter1to180 = System.Convert.ToInt16(level) > 180 && System.Convert.ToInt16(level) < 201;
         if (isLicenseLevelAfter1to180)
@@ -411,6 +411,7 @@ public class LevelSelection : MonoBehaviour {
             parameters.Add("Property", MainMenu.chapterName);
             downloadingPanelPopup.gameObject.SetActive(true);
             downloadConfirmationPopUp.gameObject.SetActive(false);
+            percentAnim = 0.0f;
             CancelInvoke("CheckProgress");
             InvokeRepeating("CheckProgress", 10.0f, 10.0f);
             LevelPackManager.Instance.LoadBundleFromCacheInv((int)assetType);
@@ -460,6 +461,7 @@ public class LevelSelection : MonoBehaviour {
         if (percent == -1)
         {
             LevelPackManager.Instance.CancelDownload((int)assetType);
+            return;
         }
         if (percentAnim <= 70)
         {
@@ -497,9 +499,7 @@ public class LevelSelection : MonoBehaviour {
         MainMenu.menu.levelSelect.SetActive(false);
         MainMenu.menu.modeselctionscreen.SetActive(true);
         GameConstants.constants.currentScene = GameConstants.Scenes.MODE_SELECT;
-        if(!GameConstants.ComboPurchased){
-            downloadConfirmationPopUp.gameObject.SetActive(false);
-        }
+        downloadConfirmationPopUp.gameObject.SetActive(false);
     }
 
     public void CloseDownloadCancelConfirmationPopUp()

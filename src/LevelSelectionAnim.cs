@@ -91,6 +91,7 @@ public class LevelSelectionAnim : MonoBehaviour {
     {
         IT_Gesture.onSwipeEndE -= OnSwipe;
         swipeenable = false;
+        canSwitch = true;
     }
 
     void OnSwipe(SwipeInfo sw)

@@ -40,7 +40,11 @@ public class Loading : MonoBehaviour
     IEnumerator LoadLevelWithPercentageInternal(string levelName)
     {
         AsyncOperation async = Application.LoadLevelAsync(levelName);
-        loadingPercent.text = (async.progress * 100).ToString();
+        while (!async.isDone)
+        {
+            loadingPercent.text = (async.progress * 100).ToString();
+            yield return null;
+        }
         yield return async;
         Debug.Log("Loading complete");
 

@@ -30,6 +30,7 @@ public class LoadingScene : MonoBehaviour {
     }
     void OnApplicationPause(bool pauseStatus)
     {
-        Destroy(gameObject);
+        if (pauseStatus)
+            Destroy(gameObject);
     }
 }

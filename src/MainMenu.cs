@@ -353,7 +353,7 @@ public class MainMenu : MonoBehaviour
 				AdsCustom.ads.HideAllBanners ();
 				AdsCustom.ads.HideAllBanners ();
 			}
-			if (FindObjectOfType<LevelSelection> () != null) {
+			if (!overrideAds && FindObjectOfType<LevelSelection> () != null) {
 				AdsCustom.ads.ShowBanner ();
 			} else {
 				AdsCustom.ads.HideAllBanners ();
@@ -361,6 +361,11 @@ public class MainMenu : MonoBehaviour
 
 			MoPubManager.onAdLoadedEvent -= _adViewDidLoadAdEvent;
 		}
+	}
+
+	void OnDestroy ()
+	{
+		MoPubManager.onAdLoadedEvent -= _adViewDidLoadAdEvent;
 	}
 
 	// Update is called once per frame
@@ -1036,6 +1041,7 @@ public class MainMenu : MonoBehaviour
 			articleParams.Add ("Property", chapterName); 
 			downloadingPanelPopup.gameObject.SetActive (true);
 			downloadConfirmationPopUp.gameObject.SetActive (false);
+			percentAnim = 0;
 			CancelInvoke ("CheckProgress");
 			InvokeRepeating ("CheckProgress", 10.0f, 10.0f);
 			LevelPackManager.Instance.LoadBundleFromCacheInv ((int)assetType);
@@ -1078,6 +1084,7 @@ public class MainMenu : MonoBehaviour
 	{
 		if (percent == -1) {
 			LevelPackManager.Instance.CancelDownload ((int)assetType);
+			return;
 		}
 		if (percentAnim <= 70) {
 			percentAnim += 0.4f;
@@ -1121,7 +1128,7 @@ public class MainMenu : MonoBehaviour
 	{
 		Time.timeScale = 1.0f;
 		string permission = "android.permission.ACCESS_COARSE_LOCATION";
-		if ((!Prime31.EtceteraAndroid.checkSelfPermission (permission)) || (!PlayerPrefs.HasKey ("LocationPermissionAsked"))) {
+		if ((!Prime31.EtceteraAndroid.checkSelfPermission (permission)) && (!PlayerPrefs.HasKey ("LocationPermissionAsked"))) {
 			PlayerPrefs.SetInt ("LocationPermissionAsked", 1);
 			HasAskedForPermission = true;
 			Debug.Log ("-------------------------------------------- permission popup " + GameConstants.instructor);
@@ -1167,7 +1174,7 @@ public Sprite GetSpriteFromResources(string name)
     if (temptex != null)
     {
         print("temp tex " + temptex.name);
-        Sprite mySprite = Sprite.Create(temptex, new Rect(0, 0, temptex.width, temptex.height), new Vector2(temptex.width / 2, temptex.height / 2), 100.0F);
+        Sprite mySprite = Sprite.Create(temptex, new Rect(0, 0, temptex.width, temptex.height), new Vector2(0.5f, 0.5f), 100.0F);
         return mySprite;
     }
     return null;

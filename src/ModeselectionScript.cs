@@ -277,7 +277,7 @@ public class ModeselectionScript : MonoBehaviour {
     {
             counter = 1;
         
-        if (counter == 2)
+        if (counter == 1)
         {
             modeSelectText.text = "ALSO PLAY";
         }

@@ -111,12 +111,13 @@ public class DownloadTests : Host, IDisposable
     }
 
     [Theory]
-    [InlineData("Reset")]
-    [InlineData("Not Now")]
-    public void CarTestPackDownloadedThenItsLevelMissingShowsTheTrafficJamAlert(string button)
+    [InlineData("Reset", false)]
+    [InlineData("Not Now", false)]
+    [InlineData("Reset", true)]
+    public void CarTestPackDownloadedThenItsLevelMissingShowsTheTrafficJamAlert(string button, bool baseSceneMissing)
     {
         MainMenu menu = Start(packUrl);
-        Engine.RegisterScene("license1", () => { });   // level "185" of the pack is not there
+        if (!baseSceneMissing) Engine.RegisterScene("license1", () => { });   // level "185" of the pack is not there
         PlayerPrefs.SetInt("unlockCarTest", 1);
         PlayerPrefs.SetInt("Level185", 1);
         menu.OpencarTest();
@@ -135,10 +136,12 @@ public class DownloadTests : Host, IDisposable
         levels.StartCarControl(level);
         Engine.Run(0.5f);
         Assert.Equal("Oops! We’re stuck in a traffic jam.", EtceteraAndroid.lastAlert.title);
+        int garages = 0;
+        Engine.RegisterScene("Garage", () => garages++);
         Assert.True(EtceteraAndroid.pressAlertButton(button));
         Engine.Run(0.5f);
         Assert.Equal("Menu", Application.loadedLevelName);
-        Assert.True(MainMenu.menu.GetLoadedSceneByName("Garage"));
+        Assert.Equal(1, garages);   // the answer goes back to the menu once
         Assert.Equal(button == "Reset" ? packs.NOT_DOWNLOADED : packs.IS_LOADED_IN_MEMORY, packs.GetPackStatus(2));
         Assert.Empty(Engine.Exceptions);
     }

@@ -174,6 +174,7 @@ public class GarageTests : Host
     [Fact]
     public void RateUsForACarOpensTheStorePageAndUnlocksItOnlyOnline()
     {
+        GameConstants.gameplayCount = 1;   // one level played this session
         CarSelect garage = OpenGarage(StartAtModeSelect(), "modes");
         garage.OnRightDown();
         Engine.Online = false;
@@ -187,5 +188,9 @@ public class GarageTests : Host
         Assert.Equal(new[] { UIManager.ITUNES_URL }, Engine.OpenedUrls);
         Assert.True(garage.isCarUnlocked[1]);
         Assert.Equal(1, PlayerPrefs.GetInt("car1"));
+
+        garage.OnRightDown();
+        garage.Lambo_RateUs();   // a second unlock counts the session's plays once
+        Assert.Equal(1, PlayerPrefs.GetInt("gameplaycount"));
     }
 }

@@ -178,6 +178,15 @@ public class LevelSelectTests : Host
         anim.Leftbutton();
         Engine.Run(0.4f);
         Assert.Equal("0", Shown(pages));
+
+        // the chapter closed during a slide: opened again, its arrows still switch pages
+        anim.RightBtn();
+        menu.BackFromLevelselection();
+        menu.OpenBasementParking();
+        Engine.Run(0.4f);
+        anim.RightBtn();
+        Engine.Run(0.4f);
+        Assert.Equal("1", Shown(pages));
         Assert.Empty(Engine.Exceptions);
     }
 
