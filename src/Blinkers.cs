@@ -32,6 +32,7 @@ public class Blinkers : MonoBehaviour {
             otherBlinker.StopBlinker();
             otherBlinker.blinkerOn = false;
 			blinkerOn = false;
+			CancelInvoke("StopBlinker");
 			Invoke("StopBlinker", 5f);
 
 			FlurryHelper.LogEvent ("Blinkers");
@@ -57,6 +58,7 @@ public class Blinkers : MonoBehaviour {
 	}
 
 	public void StopBlinker(){
+        CancelInvoke("StopBlinker");
         VehicleControl v = GameManager.gameManager.myCar.GetComponent<VehicleControl>();
         transform.GetChild(0).gameObject.SetActive(false);
         Cars c = GameManager.gameManager.myCar.GetComponent<Cars>();

@@ -29,6 +29,7 @@ public class DisplayPointer : MonoBehaviour
 
         pointingArrows.SetActive(true);
         _object = obj;
+        StopCoroutine("directToward");
         StartCoroutine("directToward");
     }
 

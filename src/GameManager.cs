@@ -524,7 +524,7 @@ public class GameManager : MonoBehaviour
             AdsCustom.ads.ShowBanner();
             print("showing banner ad on level start");
         }
-        else
+        else if (AdsCustom.ads != null)
         {
             AdsCustom.ads.HideAllBanners();
             print("hiding banner ad on level start");
@@ -556,7 +556,7 @@ public class GameManager : MonoBehaviour
             {
                 AdsCustom.ads.ShowBanner();
             }
-            else
+            else if (AdsCustom.ads != null)
             {
                 AdsCustom.ads.HideAllBanners();
             }
@@ -773,7 +773,7 @@ public class GameManager : MonoBehaviour
                     {
                         UIManager.ui.nextButton.interactable = true;
                     }
-                    if (GameConstants.restartCount >= GameConstants.maxRestartForNextEnable)
+                    if (!isFreeMode && GameConstants.restartCount >= GameConstants.maxRestartForNextEnable)
                     {
                         int chapter = Convert.ToInt32(levelname);
                         Dictionary<string, string> restartEnabledParamters = new Dictionary<string, string>();
@@ -786,11 +786,11 @@ public class GameManager : MonoBehaviour
                             {
                                 PlayerPrefs.SetInt("status", 0);
                             }
-                            if (chapter >= 10 && chapter < 19)
+                            if (chapter >= 10 && chapter <= 19)
                             {
                                 PlayerPrefs.SetInt("status", 1);
                             }
-                            if (chapter >= 20 && chapter < 29)
+                            if (chapter >= 20 && chapter <= 29)
                             {
                                 PlayerPrefs.SetInt("status", 2);
                             }
@@ -805,11 +805,11 @@ public class GameManager : MonoBehaviour
                             {
                                 PlayerPrefs.SetInt("status2", 0);
                             }
-                            if (chapter >= 10 && chapter < 19)
+                            if (chapter >= 10 && chapter <= 19)
                             {
                                 PlayerPrefs.SetInt("status2", 1);
                             }
-                            if (chapter >= 20 && chapter < 29)
+                            if (chapter >= 20 && chapter <= 29)
                             {
                                 PlayerPrefs.SetInt("status2", 2);
                             }
@@ -824,11 +824,11 @@ public class GameManager : MonoBehaviour
                             {
                                 PlayerPrefs.SetInt("status3", 0);
                             }
-                            if (chapter >= 10 && chapter < 19)
+                            if (chapter >= 10 && chapter <= 19)
                             {
                                 PlayerPrefs.SetInt("status3", 1);
                             }
-                            if (chapter >= 20 && chapter < 29)
+                            if (chapter >= 20 && chapter <= 29)
                             {
                                 PlayerPrefs.SetInt("status3", 2);
                             }
@@ -1422,11 +1422,11 @@ public class GameManager : MonoBehaviour
                     {
                         PlayerPrefs.SetInt("status", 0);
                     }
-                    if (chapterNumber >= 10 && chapterNumber < 19)
+                    if (chapterNumber >= 10 && chapterNumber <= 19)
                     {
                         PlayerPrefs.SetInt("status", 1);
                     }
-                    if (chapterNumber >= 20 && chapterNumber < 29)
+                    if (chapterNumber >= 20 && chapterNumber <= 29)
                     {
                         PlayerPrefs.SetInt("status", 2);
                     }
@@ -1441,11 +1441,11 @@ public class GameManager : MonoBehaviour
                     {
                         PlayerPrefs.SetInt("status2", 0);
                     }
-                    if (chapterNumber >= 10 && chapterNumber < 19)
+                    if (chapterNumber >= 10 && chapterNumber <= 19)
                     {
                         PlayerPrefs.SetInt("status2", 1);
                     }
-                    if (chapterNumber >= 20 && chapterNumber < 29)
+                    if (chapterNumber >= 20 && chapterNumber <= 29)
                     {
                         PlayerPrefs.SetInt("status2", 2);
                     }
@@ -1460,11 +1460,11 @@ public class GameManager : MonoBehaviour
                     {
                         PlayerPrefs.SetInt("status3", 0);
                     }
-                    if (chapterNumber >= 10 && chapterNumber < 19)
+                    if (chapterNumber >= 10 && chapterNumber <= 19)
                     {
                         PlayerPrefs.SetInt("status3", 1);
                     }
-                    if (chapterNumber >= 20 && chapterNumber < 29)
+                    if (chapterNumber >= 20 && chapterNumber <= 29)
                     {
                         PlayerPrefs.SetInt("status3", 2);
                     }
@@ -2361,35 +2361,35 @@ public class GameManager : MonoBehaviour
         {
             return "0 - 30";
         }
-        else if (Time.timeSinceLevelLoad >= 31 && Time.timeSinceLevelLoad <= 60)
+        else if (Time.timeSinceLevelLoad > 30 && Time.timeSinceLevelLoad <= 60)
         {
             return "31 - 60";
         }
-        else if (Time.timeSinceLevelLoad >= 61 && Time.timeSinceLevelLoad <= 90)
+        else if (Time.timeSinceLevelLoad > 60 && Time.timeSinceLevelLoad <= 90)
         {
             return "61 - 90";
         }
-        else if (Time.timeSinceLevelLoad >= 91 && Time.timeSinceLevelLoad <= 120)
+        else if (Time.timeSinceLevelLoad > 90 && Time.timeSinceLevelLoad <= 120)
         {
             return "91 - 120";
         }
-        else if (Time.timeSinceLevelLoad >= 121 && Time.timeSinceLevelLoad <= 150)
+        else if (Time.timeSinceLevelLoad > 120 && Time.timeSinceLevelLoad <= 150)
         {
             return "121 - 150";
         }
-        else if (Time.timeSinceLevelLoad >= 151 && Time.timeSinceLevelLoad <= 180)
+        else if (Time.timeSinceLevelLoad > 150 && Time.timeSinceLevelLoad <= 180)
         {
             return "151 - 180";
         }
-        else if (Time.timeSinceLevelLoad >= 181 && Time.timeSinceLevelLoad <= 210)
+        else if (Time.timeSinceLevelLoad > 180 && Time.timeSinceLevelLoad <= 210)
         {
             return "181 - 210";
         }
-        else if (Time.timeSinceLevelLoad >= 211 && Time.timeSinceLevelLoad <= 240)
+        else if (Time.timeSinceLevelLoad > 210 && Time.timeSinceLevelLoad <= 240)
         {
             return "211 - 240";
         }
-        else if (Time.timeSinceLevelLoad >= 241 && Time.timeSinceLevelLoad <= 270)
+        else if (Time.timeSinceLevelLoad > 240 && Time.timeSinceLevelLoad <= 270)
         {
             return "241 - 270";
         }

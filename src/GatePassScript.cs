@@ -34,7 +34,7 @@ public class GatePassScript : MonoBehaviour {
 		}else{
             if (obj.gameObject.tag == "Car")
             {
-                exitpass.GetComponent<Animator>().Play("Exit_Stoper_Animation");
+                exitpass.GetComponent<Animator>().Play(isEntryStopper ? "Entry_Stoper_Animation" : "Exit_Stoper_Animation");
                 Destroy(this.gameObject);
             }
 		}

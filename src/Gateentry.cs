@@ -42,5 +42,6 @@ public class Gateentry : MonoBehaviour {
 				gateanim.Play("openleft");
 			}
 		}
+		atStartOpen = !atStartOpen;
 	}
 }

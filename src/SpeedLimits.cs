@@ -57,7 +57,7 @@ public class SpeedLimits : MonoBehaviour {
                     GameManager.gameManager.notificationTime = 5;
                 }
 
-                if (GameManager.gameManager.currentDamage == 3 || GameManager.gameManager.maxDamage == 4)
+                if (GameManager.gameManager.currentDamage == 3 && GameManager.gameManager.maxDamage == 4)
                 {
                     UIManager.ui.ShowNotificationPanel(msg1, false);
                     UIManager.ui.instructorFace.sprite = UIManager.ui.happyFace;

@@ -73,7 +73,7 @@ public class StopSign1 : MonoBehaviour {
                 GameManager.gameManager.notificationTime = 5;
 
             }
-            if (GameManager.gameManager.currentDamage == 3 || GameManager.gameManager.maxDamage == 4)
+            if (GameManager.gameManager.currentDamage == 3 && GameManager.gameManager.maxDamage == 4)
             {
                 UIManager.ui.ShowNotificationPanel(msg1, false);
                 UIManager.ui.instructorFace.sprite = UIManager.ui.happyFace;

@@ -10,6 +10,7 @@ public class TickmarkScript : MonoBehaviour {
 
     public void showTickMark()
     {
+        gameObject.SetActive(true);
         StartCoroutine("show");
     }
 

@@ -11,7 +11,7 @@ public class WrongSide : MonoBehaviour {
         if(obj.tag == "Car" && !isMsgShowed)
         {
             Debug.Log("local angle of the vehicle"+obj.transform.rotation.y);
-            if(obj.transform.rotation.y < 0)
+            if(obj.transform.eulerAngles.y > 180)
             {
                 Debug.Log("right side");
             }

@@ -68,6 +68,16 @@ public class FreeDriveTests : Host
         Assert.True(Engine.RunUntil(() => star == null, 5));
         Assert.Equal(1, game.starCollectedInFreeDrive);
         Assert.Equal(1, PlayerPrefs.GetInt("coll stars"));
+
+        // lost (as a broken rule at no lives left does it), retried, then lost again: the lose screen shows
+        game.currentGameState = GameManager.AllGameStates.GAMELOSE;
+        Engine.Run(0.5f);
+        Object.FindObjectOfType<ResetLevel>().Reset();
+        Engine.Run(0.2f);
+        Assert.Equal("cityday,free,StarSpawn,ITS", LoadedScenes());
+        GameManager.gameManager.currentGameState = GameManager.AllGameStates.GAMELOSE;
+        Engine.Run(0.5f);
+        Assert.True(Object.FindObjectOfType<LevelEnd>().loseScreen.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -124,6 +124,10 @@ public class PropsTests : Host
         Assert.True(tick.gameObject.activeSelf);
         Engine.Run(0.2f);
         Assert.False(tick.gameObject.activeSelf);
+        tick.showTickMark();   // shown again once hidden
+        Engine.Run(1.9f);
+        Assert.True(tick.gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -150,6 +154,17 @@ public class PropsTests : Host
         right.StartBlinker();
         right.StartBlinker();
         Assert.False(right.myChild.activeSelf || carRight.activeSelf);
+
+        // on again within five seconds: the stop of the first showing does not cut it short
+        Engine.Run(3f);
+        right.StartBlinker();
+        Engine.Run(2.5f);
+        Assert.True(right.myChild.activeSelf && carRight.activeSelf);
+        // then the left one: the right one's stop does not stop the car's blinking
+        left.StartBlinker();
+        Engine.Run(3f);
+        Assert.True(left.myChild.activeSelf && carLeft.activeSelf);
+        Assert.True(Engine.RunUntil(() => car.GetComponent<Cars>().indicatorLights[0].activeSelf, 1f));
     }
 
     [Fact]

@@ -167,10 +167,11 @@ public class RoadRulesTests : Host
         Assert.False(!signalDodge && ui.notificationPanel.activeSelf);
     }
 
-    // The car's heading: quaternion y at or above 0 is the wrong side.
+    // The car's heading: a yaw of 180 degrees or less is the wrong side.
     [Theory]
     [InlineData(0, true)]
     [InlineData(-90, false)]
+    [InlineData(270, false)]
     public void WrongSideWarnsTheCarFacingTheWrongWay(float heading, bool warned)
     {
         Quaternion facing = Quaternion.Euler(0, heading, 0);
