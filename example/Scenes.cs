@@ -40,7 +40,7 @@ public static partial class Scenes
     public static Sprite Art(string name)
     {
         var tex = new Texture2D(8, 8) { name = name };
-        return Sprite.Create(tex, new Rect(0, 0, 8, 8), new Vector2(4, 4), 100f);
+        return Sprite.Create(tex, new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f), 100f);
     }
 
     public static Button MakeButton(string name, Transform parent = null)
