@@ -141,6 +141,7 @@ public class DownloadTests : Host, IDisposable
         Assert.True(EtceteraAndroid.pressAlertButton(button));
         Engine.Run(0.5f);
         Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.True(MainMenu.menu.GetLoadedSceneByName("Garage"));
         Assert.Equal(1, garages);   // the answer goes back to the menu once
         Assert.Equal(button == "Reset" ? packs.NOT_DOWNLOADED : packs.IS_LOADED_IN_MEMORY, packs.GetPackStatus(2));
         Assert.Empty(Engine.Exceptions);
