@@ -1,4 +1,4 @@
-// The host's part for the content packs (job 4): the main menu with the car test chapter's
+// The host's part for the content packs: the main menu with the car test chapter's
 // download popups.
 using UnityEngine;
 using UnityEngine.UI;

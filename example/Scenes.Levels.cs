@@ -1,4 +1,4 @@
-// The host's part for choosing a level (job 5): what scene 0's file holds inside objects that
+// The host's part for choosing a level: what scene 0's file holds inside objects that
 // MainMenuScene leaves empty. Each builder fills an object that is not active yet, so the scripts
 // find it as Unity would when the scene loads.
 using UnityEngine;

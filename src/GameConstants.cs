@@ -141,7 +141,6 @@ public class GameConstants : MonoBehaviour
 			PlayerPrefs.SetInt ("modePage", 0);
 			initPageMode = true;
 		}
-		int varnil = unlock_car_2;
 		speeds = new int[]{2,2,3,2,4,3,4,4,3,3,3,2,2,3,5,5,4,3,3,3,4,3,4,3,5,4,5,5,3,5,5,5,5,5};
 		healths = new int[] {3,3,3,3,3,3,4,3,4,4,4,3,4,4,4,3,4,4,4,3,4,3,4,3,3,3,3,3,4,4,4,4,4,4 };
 		IAP.init("YOUR_GOOGLE_PLAY_PUBLIC_KEY");
@@ -422,8 +421,8 @@ public class GameConstants : MonoBehaviour
 			isIPhone4=true;
 		}
 		if(isIPhone4){
-			Light udriver=GameObject.FindObjectOfType<Light>();
-			if(udriver!=null){
+			Light sceneLight=GameObject.FindObjectOfType<Light>();
+			if(sceneLight!=null){
 				QualitySettings.SetQualityLevel(0);
 			}
 		}
@@ -479,7 +478,7 @@ public class GameConstants : MonoBehaviour
 				}
 	}
 	public static int RewardedStars {
-		get{ return PlayerPrefs.GetInt ("rewardedStars",5);}
+		get{ return PlayerPrefs.GetInt ("rewardedStars",rewardedStars);}
 		set{PlayerPrefs.SetInt("rewardedStars",value);
 			PlayerPrefs.Save();
 		}
@@ -696,7 +695,7 @@ public class GameConstants : MonoBehaviour
 	public static int StarsRespawnTime
 	{
 		
-		get{ return PlayerPrefs.GetInt ("starRespawn",5);}
+		get{ return PlayerPrefs.GetInt ("starRespawn",starRespawnTime);}
 		set{PlayerPrefs.SetInt("starRespawn",value);
 			PlayerPrefs.Save();
 		}
@@ -704,7 +703,7 @@ public class GameConstants : MonoBehaviour
 	//Time after it will auto destruct
 	public static int StarSelfDestructTime
 	{
-		get{ return PlayerPrefs.GetInt ("starSelfDestruct",15);}
+		get{ return PlayerPrefs.GetInt ("starSelfDestruct",starSelfDestructTime);}
 		set{PlayerPrefs.SetInt("starSelfDestruct",value);
 			PlayerPrefs.Save();
 		}

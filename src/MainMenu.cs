@@ -417,7 +417,7 @@ public class MainMenu : MonoBehaviour
 
 	
 		if (Input.GetKeyDown (KeyCode.Escape)) {
-			if (carselectcanvas.activeInHierarchy == true) {
+			if (carselectcanvas.activeInHierarchy) {
 				NextOnCarSelect ();
 			}
 		}
@@ -497,7 +497,7 @@ public class MainMenu : MonoBehaviour
 
 	public void Garage (string from)
 	{
-		if (GameConstants.ShowNewxCarBlip == true) {
+		if (GameConstants.ShowNewxCarBlip) {
 			GameConstants.comingFromCarUnlockPopUp = true;
 			GameConstants.ShowNewxCarBlip = false;
 			GameConstants.carCounterOverride = CarAndLevelUnlockManager.instance.GetLatestUnlockedCar2 ();
@@ -1174,8 +1174,7 @@ public Sprite GetSpriteFromResources(string name)
     if (temptex != null)
     {
         print("temp tex " + temptex.name);
-        Sprite mySprite = Sprite.Create(temptex, new Rect(0, 0, temptex.width, temptex.height), new Vector2(0.5f, 0.5f), 100.0F);
-        return mySprite;
+        return Sprite.Create(temptex, new Rect(0, 0, temptex.width, temptex.height), new Vector2(0.5f, 0.5f), 100.0F);
     }
     return null;
 }

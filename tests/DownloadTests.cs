@@ -1,4 +1,4 @@
-// Job 4 and the cars pack: packs come from this machine only, a file in a temp folder or a
+// Content packs and the cars pack: packs come from this machine only, a file in a temp folder or a
 // server on 127.0.0.1 that sends part of a body and then holds (StallServer).
 using System;
 using System.IO;
@@ -46,7 +46,7 @@ public class DownloadTests : Host, IDisposable
     }
 
     [Fact]
-    public void Job4_CityPackDownloadsFromALocalFileThenTheCityChapterOpens()
+    public void CityPackDownloadsFromALocalFileThenTheCityChapterOpens()
     {
         MainMenu menu = Start(packUrl);
         PlayerPrefs.SetInt("unlockCity", 1);

@@ -1,4 +1,4 @@
-// Jobs 12 (free drive), 13 (time trial, level 60) and 14 (city streaming).
+// Free drive, the time trial (level 60) and city streaming.
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -93,7 +93,7 @@ public class GarageTests : Host
     [Fact]
     public void StarsUnlockCarsAndTheGarageOpensOnTheNewestOne()
     {
-        // what a win that reached 15 stars leaves (job 8 plays it): car 1 (15 stars) unlocked and announced, not car 2 (20)
+        // what a win that reached 15 stars leaves (PlayTests plays it): car 1 (15 stars) unlocked and announced, not car 2 (20)
         for (int n = 1; n <= 5; n++) PlayerPrefs.SetInt("Level" + n, 4);
         PlayerPrefs.SetInt("car1", 1);
         GameConstants.ShowNewxCarBlip = true;

@@ -1,4 +1,4 @@
-// Jobs 15 and 16: level props and pedestrians.
+// Level props and pedestrians.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 17, 18 and 19: rate us, ads and the promo image, achievements and sign-in.
+// Rate us, ads and the promo image, achievements and sign-in.
 using System;
 using System.IO;
 using Prime31;
