@@ -121,7 +121,7 @@ public class AssetBundleManagerNew : MonoBehaviour
         }
     }
 
-    // Stands for loading the cars' container from the downloaded bundle.
+    // Makes the pack's cars available: their container, kept across scenes.
     void LoadCars()
     {
         if (CarsPrefabContainerBundle.instance == null && carsBundlePrefab != null)

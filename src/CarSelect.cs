@@ -96,8 +96,8 @@ public class CarSelect : MonoBehaviour {
 		}
 		moneytext.text = "$"+ GameConstants.money.ToString ();
 
-        ((Image)dots[counter].GetComponent<Image>()).sprite = selectedDot;
-        ((Image)dots[counter].GetComponent<Image>()).SetNativeSize();
+        dots[counter].GetComponent<Image>().sprite = selectedDot;
+        dots[counter].GetComponent<Image>().SetNativeSize();
         colorPalletes[counter].SetActive(true);
 		if (counter>= cars.Length-1) {
 			rightButton.interactable = false;
@@ -568,7 +568,7 @@ public class CarSelect : MonoBehaviour {
 
        
         
-        if (isCarUnlocked [counter] == false) {
+        if (!isCarUnlocked [counter]) {
 			unlockButton.gameObject.SetActive (true);
             costToUnlockText.text = GameConstants.DynamicPrices[0];
 		} else {

@@ -23,7 +23,7 @@ public class ChapterStatus : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        if (isLicence == false)
+        if (!isLicence)
         {
             if (PlayerPrefs.GetInt(playerprefs_name) == 1)
             {
@@ -224,7 +224,7 @@ public class ChapterStatus : MonoBehaviour
             HideToast();
     }
 
-    bool endcoroutine;
+    bool isShowingToast;
     public void toastedMsg()
     {
         MainMenu.FreeModeDownload = true;
@@ -233,7 +233,7 @@ public class ChapterStatus : MonoBehaviour
 
         if (PlayerPrefs.GetInt(playerprefs_name) != 1)
         {
-            if (endcoroutine == false)
+            if (!isShowingToast)
             {
                 StartCoroutine(showtoast(1.0f));
             }
@@ -250,7 +250,7 @@ public class ChapterStatus : MonoBehaviour
                     print("here here");
                     if (_totalstars < GameConstants.revive_3_stars)
                     {
-                        if (endcoroutine == false)
+                        if (!isShowingToast)
                         {
                             StartCoroutine(showtoast(1.0f));
                         }
@@ -272,16 +272,16 @@ public class ChapterStatus : MonoBehaviour
     IEnumerator showtoast(float time)
     {
         toast.SetActive(true);
-        endcoroutine = true;
+        isShowingToast = true;
         yield return new WaitForSeconds(time);
         toast.SetActive(false);
-        endcoroutine = false;
+        isShowingToast = false;
         StopCoroutine("showtoast");
     }
 
     public void HideToast()
     {
-        endcoroutine = false;
+        isShowingToast = false;
         toast.SetActive(false);
     }
 }

@@ -22,9 +22,9 @@ public class Compass : MonoBehaviour
         Transform trans = GameManager.gameManager.currentParkingspot.transform;
         Vector3 tfPosition = new Vector3(trans.position.x, trans.position.y + (_distance / 10), trans.position.z);
         transform.LookAt(tfPosition);
-		Vector3 tempDirection = trans.position;
-		tempDirection.y = transform.position.y;
-		Quaternion targetRotation = Quaternion.LookRotation(tempDirection - transform.position);
+		Vector3 targetAtOwnHeight = trans.position;
+		targetAtOwnHeight.y = transform.position.y;
+		Quaternion targetRotation = Quaternion.LookRotation(targetAtOwnHeight - transform.position);
 		transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, 5f * Time.deltaTime);
 
 		transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y, 0);

@@ -5,7 +5,7 @@ public class DisplayPointer : MonoBehaviour
 {
 
     public GameObject pointingArrows;
-    Transform _object;
+    Transform target;
     bool lookat;
 	
 	void Start ()
@@ -15,11 +15,11 @@ public class DisplayPointer : MonoBehaviour
 
     private void Update()
     {
-        if (_object != null)
+        if (target != null)
         {
-            if (lookat == true)
+            if (lookat)
             {
-                transform.LookAt(_object.transform.position);
+                transform.LookAt(target.position);
             }
         }
     }
@@ -28,7 +28,7 @@ public class DisplayPointer : MonoBehaviour
     {
 
         pointingArrows.SetActive(true);
-        _object = obj;
+        target = obj;
         StopCoroutine("directToward");
         StartCoroutine("directToward");
     }

@@ -12,15 +12,15 @@ public class Gateentry : MonoBehaviour {
 		
 		gateanim = gameObject.GetComponent<Animator>();
 		
-		if(atStartOpen == true){
-			if(isRight == true){
+		if(atStartOpen){
+			if(isRight){
 				gateanim.Play("openright");
 			}else{
 				gateanim.Play("openleft");
 			}
 			
 		}else{
-			if(isRight == true){
+			if(isRight){
 				gateanim.Play("close");
 			}else{
 				gateanim.Play ("closeleft");
@@ -29,14 +29,14 @@ public class Gateentry : MonoBehaviour {
 	}
 	
 	public void toggleGate(){
-		if(atStartOpen == true){
-			if(isRight == true){
+		if(atStartOpen){
+			if(isRight){
 				gateanim.Play("close");
 			}else{
 				gateanim.Play("closeleft");
 			}		
 		}else{
-			if(isRight == true){
+			if(isRight){
 				gateanim.Play("openright");
 			}else{
 				gateanim.Play("openleft");

@@ -20,64 +20,50 @@ public class LevelSelectionAnim : MonoBehaviour {
     {
         IT_Gesture.onSwipeEndE += OnSwipe;
         Time.timeScale = 1;
-        if (isBasement == true)
+        if (isBasement)
         {
             OpenPanel(PlayerPrefs.GetInt("status2", 0));
             panelNum = PlayerPrefs.GetInt("status2" );
         }
-        else if (isCartest == true)
+        else if (isCartest)
         {
             OpenPanel(PlayerPrefs.GetInt("status3", 0));
             panelNum = PlayerPrefs.GetInt("status3");
         }
-        else if (isCity == true)
+        else if (isCity)
         {
-            {
-                OpenPanel(PlayerPrefs.GetInt("status4", 0));
-                panelNum = PlayerPrefs.GetInt("status4");
-            }
+            OpenPanel(PlayerPrefs.GetInt("status4", 0));
+            panelNum = PlayerPrefs.GetInt("status4");
         }
-        else if (isSnow == true)
+        else if (isSnow)
         {
-            {
-                OpenPanel(PlayerPrefs.GetInt("status5", 0));
-                panelNum = PlayerPrefs.GetInt("status5");
-            }
+            OpenPanel(PlayerPrefs.GetInt("status5", 0));
+            panelNum = PlayerPrefs.GetInt("status5");
         }
-        else if (isRain == true)
+        else if (isRain)
         {
-            {
-                OpenPanel(PlayerPrefs.GetInt("status6", 0));
-                panelNum = PlayerPrefs.GetInt("status6");
-            }
+            OpenPanel(PlayerPrefs.GetInt("status6", 0));
+            panelNum = PlayerPrefs.GetInt("status6");
         }
-        else if (isRoadSigns == true)
+        else if (isRoadSigns)
         {
-            {
-                OpenPanel(PlayerPrefs.GetInt("status7", 0));
-                panelNum = PlayerPrefs.GetInt("status7");
-            }
+            OpenPanel(PlayerPrefs.GetInt("status7", 0));
+            panelNum = PlayerPrefs.GetInt("status7");
         }
-        else if (isNewCity1 == true)
+        else if (isNewCity1)
         {
-            {
-                OpenPanel(PlayerPrefs.GetInt("status8", 0));
-                panelNum = PlayerPrefs.GetInt("status8");
-            }
+            OpenPanel(PlayerPrefs.GetInt("status8", 0));
+            panelNum = PlayerPrefs.GetInt("status8");
         }
-        else if (isNewCity2 == true)
+        else if (isNewCity2)
         {
-            {
-                OpenPanel(PlayerPrefs.GetInt("status9", 0));
-                panelNum = PlayerPrefs.GetInt("status9");
-            }
+            OpenPanel(PlayerPrefs.GetInt("status9", 0));
+            panelNum = PlayerPrefs.GetInt("status9");
         }
-        else if (isNewCity3 == true)
+        else if (isNewCity3)
         {
-            {
-                OpenPanel(PlayerPrefs.GetInt("status10", 0));
-                panelNum = PlayerPrefs.GetInt("status10");
-            }
+            OpenPanel(PlayerPrefs.GetInt("status10", 0));
+            panelNum = PlayerPrefs.GetInt("status10");
         }
         else
         {
@@ -96,7 +82,7 @@ public class LevelSelectionAnim : MonoBehaviour {
 
     void OnSwipe(SwipeInfo sw)
     {
-        if (canSwitch == true)
+        if (canSwitch)
         {
             if (sw.direction.x > 100)
             {
@@ -165,7 +151,7 @@ public class LevelSelectionAnim : MonoBehaviour {
 	
 		string animIn = "slideInLeft";
 		string animOut = "SlideOutRight";
-		if (currentPanel != n && canSwitch == true) {
+		if (currentPanel != n && canSwitch) {
             canSwitch = false;
             if (n > currentPanel)
             {

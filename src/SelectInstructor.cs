@@ -34,7 +34,7 @@ public class SelectInstructor : MonoBehaviour {
     }
 
 	public void SelectInstructorAndSave(int num){
-        Dictionary<string, string> p = new Dictionary<string, string>();
+        Dictionary<string, string> properties = new Dictionary<string, string>();
         GameConstants.instructor = num;
 		UpdateInstructor ();
         if (MainMenu.menu != null)
@@ -42,34 +42,34 @@ public class SelectInstructor : MonoBehaviour {
 
         if (MainMenu.menu != null){
             MainMenu.menu.UpdateInstructorText();
-            p.Add("Source", "Intro");
+            properties.Add("Source", "Intro");
         }
 
 
         if (UIManager.ui != null)
         {
             UIManager.ui.UpdateInstructor();
-            p.Add("Source", "Settings");
+            properties.Add("Source", "Settings");
         }
 
         switch (num)
         {
             case 0:
-                p.Add("Property", "Amelia");
+                properties.Add("Property", "Amelia");
                 break;
             case 1:
-                p.Add("Property", "Emma");
+                properties.Add("Property", "Emma");
                 break;
             case 2:
-                p.Add("Property", "Jason");
+                properties.Add("Property", "Jason");
                 break;
             case 3:
-                p.Add("Property", "Daniel");
+                properties.Add("Property", "Daniel");
                 break;
             default:
                 break;
         }
-        FlurryHelper.LogEvent("Select Instructor", p);
+        FlurryHelper.LogEvent("Select Instructor", properties);
 
     }
 

@@ -343,8 +343,6 @@ public class Settings : MonoBehaviour
 		public void MoreGames ()
 		{
 				if (Application.internetReachability == NetworkReachability.NotReachable) {
-						string[] arrayname = null;
-						arrayname = new string[]{"OK"};
 						EtceteraAndroid.showAlert ("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 						
 				} else {
@@ -364,8 +362,6 @@ public class Settings : MonoBehaviour
 				if (Application.internetReachability != NetworkReachability.NotReachable) {
 						GameConstants.constants.OnGameCenter ();
 				} else {
-						string[] arrayname = null;
-						arrayname = new string[]{"OK"};
 						EtceteraAndroid.showAlert ("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 				}
 		}
@@ -440,8 +436,6 @@ public class Settings : MonoBehaviour
 		public void OnFacebook ()
 		{
 				if (Application.internetReachability == NetworkReachability.NotReachable) {
-						string[] arrayname = null;
-						arrayname = new string[]{"OK"};
 						EtceteraAndroid.showAlert ("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 						return;
 				}
@@ -456,8 +450,6 @@ public class Settings : MonoBehaviour
 		public void OnTwitter ()
 		{
 				if (Application.internetReachability == NetworkReachability.NotReachable) {
-						string[] arrayname = null;
-						arrayname = new string[]{"OK"};
 						EtceteraAndroid.showAlert ("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 						return;
 				}
@@ -471,8 +463,6 @@ public class Settings : MonoBehaviour
 		public void ShowEmailComposer ()
 		{
 				if (Application.internetReachability == NetworkReachability.NotReachable) {
-						string[] arrayname = null;
-						arrayname = new string[]{"OK"};
 						EtceteraAndroid.showAlert ("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 						return;
 				}
@@ -480,22 +470,20 @@ public class Settings : MonoBehaviour
 				{
 					externalLinkclicked = true;
 				}
-				StringBuilder bodyOfam = new StringBuilder ();
-				bodyOfam.Append ("Hey!\n\n");
-				bodyOfam.Append ("You are now talking to an official license holder! No, really. I’ve learnt all the techniques and I’m a pro with the city roads.\n\n");
-				bodyOfam.Append ("So whether it’s driving around with my BFF or dashing for concerts last minute, I can do it all!\n\n");
-				bodyOfam.Append ("I’m so loving this freedom!\n\n");
-				bodyOfam.Append ("Why don’t you hit the city roads and experience the fun yourself! Get Car Driving and Parking School @RalnoVan from the play store NOW!\n\n");
-				bodyOfam.Append ("http://bit.ly/highsdt_andr\n\n");
+				StringBuilder emailBody = new StringBuilder ();
+				emailBody.Append ("Hey!\n\n");
+				emailBody.Append ("You are now talking to an official license holder! No, really. I’ve learnt all the techniques and I’m a pro with the city roads.\n\n");
+				emailBody.Append ("So whether it’s driving around with my BFF or dashing for concerts last minute, I can do it all!\n\n");
+				emailBody.Append ("I’m so loving this freedom!\n\n");
+				emailBody.Append ("Why don’t you hit the city roads and experience the fun yourself! Get Car Driving and Parking School @RalnoVan from the play store NOW!\n\n");
+				emailBody.Append ("http://bit.ly/highsdt_andr\n\n");
 				
-				EtceteraAndroid.showEmailComposer ("", "Prove that you’re ready for the road!", bodyOfam.ToString (), false);
+				EtceteraAndroid.showEmailComposer ("", "Prove that you’re ready for the road!", emailBody.ToString (), false);
 		}
 	
 		public void WhatsappShare ()
 		{
 				if (Application.internetReachability == NetworkReachability.NotReachable) {
-						string[] arrayname = null;
-						arrayname = new string[]{"OK"};
 						EtceteraAndroid.showAlert ("NO INTERNET CONNECTION.", "YOU ARE NOT CONNECTED TO INTERNET. TRY AGAIN LATER.", "OK");
 						return;
 				}

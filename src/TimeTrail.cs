@@ -36,8 +36,7 @@ public class TimeTrail : MonoBehaviour {
                     cars[j].GetComponent<VehicleControl>().enabled = true;
                     GameManager.gameManager.chagecarfortimetrial(cars[j]);
                     GameManager.gameManager.timer = 0;
-                    int temp = GameManager.gameManager.timeRemaining + timers[j];
-                    GameManager.gameManager.maxTimeInSeconds = temp;
+                    GameManager.gameManager.maxTimeInSeconds = GameManager.gameManager.timeRemaining + timers[j];
                     cam.startUpdatingCamera = true;
                     StartCoroutine(tag.LerpToVehicle(cars[i].transform));
                 }

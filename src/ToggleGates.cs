@@ -6,9 +6,9 @@ public class ToggleGates : MonoBehaviour {
 	void OnTriggerEnter(Collider c)
 	{
 		if (c.gameObject.tag == "Car") {
-			foreach(Gateentry i in gates)
+			foreach(Gateentry gate in gates)
 			{
-				i.toggleGate();
+				gate.toggleGate();
 			}
 		}
 	}
