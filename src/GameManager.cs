@@ -30,7 +30,7 @@ public class GameManager : MonoBehaviour
     public bool manualSelect;
     public int carCounter;
     public GameObject pointercompass;
-    GameObject tempObject;
+    GameObject myCarObject;
     [HideInInspector]
     public GameObject currentParkingspot;
     [HideInInspector]
@@ -149,7 +149,7 @@ public class GameManager : MonoBehaviour
             myNewCar.transform.localScale = Vector3.one;
             myNewCar.SetActive(true);
             myCar = myNewCar.GetComponent<VehicleControl>();
-            tempObject = myNewCar;
+            myCarObject = myNewCar;
             myCarRigidbody = myCar.GetComponent<Rigidbody>();
             if (GameConstants.constants.keepPlayerStats)
             {
@@ -290,12 +290,12 @@ public class GameManager : MonoBehaviour
                     GameConstants.curentmode = "RS - ";
                     levelname = (nextLevelName - 1 - 120).ToString();
                 }
-                int rorsLevel = Convert.ToInt16(levelname);
-                if (rorsLevel >= 16 && rorsLevel <= 20)
+                int roadSignsLevel = Convert.ToInt16(levelname);
+                if (roadSignsLevel >= 16 && roadSignsLevel <= 20)
                 {
                     Application.LoadLevelAdditive("ITS City 2");
                 }
-                if (rorsLevel > 20)
+                if (roadSignsLevel > 20)
                 {
                     Application.LoadLevelAdditive("ITS");
                 }
@@ -303,9 +303,7 @@ public class GameManager : MonoBehaviour
             else if (GameConstants.constants.currentMode == GameConstants.Modes.Licence_test)
             {
                 GameConstants.curentmode = "LT - ";
-                Scene mainScene;
-                mainScene = SceneManager.GetSceneAt(1);
-                levelname = mainScene.name;
+                levelname = SceneManager.GetSceneAt(1).name;
 
                 if (Convert.ToInt16(levelname) > 140)
                 {
@@ -315,12 +313,11 @@ public class GameManager : MonoBehaviour
             else if (GameConstants.constants.currentMode == GameConstants.Modes.Parking_garage)
             {
                 GameConstants.curentmode = "PG - ";
-                Scene parkingSceneGaa;
-                parkingSceneGaa = SceneManager.GetSceneAt(1);
-                levelname = (Convert.ToInt16(parkingSceneGaa.name) - 20).ToString();
-                if (Convert.ToInt16(parkingSceneGaa.name) > 160)
+                Scene parkingScene = SceneManager.GetSceneAt(1);
+                levelname = (Convert.ToInt16(parkingScene.name) - 20).ToString();
+                if (Convert.ToInt16(parkingScene.name) > 160)
                 {
-                    levelname = (Convert.ToInt16(parkingSceneGaa.name) - 140).ToString();
+                    levelname = (Convert.ToInt16(parkingScene.name) - 140).ToString();
                 }
             }
             else if (GameConstants.constants.currentMode == GameConstants.Modes.Car_test)
@@ -328,13 +325,12 @@ public class GameManager : MonoBehaviour
                 GameConstants.curentmode = "CT - ";
                 if (nextLevelName != 0)
                 {
-                    Scene carTestSceneCTT;
-                    carTestSceneCTT = SceneManager.GetSceneAt(1);
-                    levelname = (Convert.ToInt16(carTestSceneCTT.name) - 40).ToString();
+                    Scene carTestScene = SceneManager.GetSceneAt(1);
+                    levelname = (Convert.ToInt16(carTestScene.name) - 40).ToString();
 
-                    if (Convert.ToInt16(carTestSceneCTT.name) > 180)
+                    if (Convert.ToInt16(carTestScene.name) > 180)
                     {
-                        levelname = (Convert.ToInt16(carTestSceneCTT.name) - 160).ToString();
+                        levelname = (Convert.ToInt16(carTestScene.name) - 160).ToString();
                     }
                 }
                 else
@@ -354,25 +350,19 @@ public class GameManager : MonoBehaviour
             else if (GameConstants.constants.currentMode == GameConstants.Modes.New_City1)
             {
                 GameConstants.curentmode = "NS - ";
-                Scene mainScene;
-                mainScene = SceneManager.GetSceneAt(1);
-                levelname = mainScene.name;
+                levelname = SceneManager.GetSceneAt(1).name;
                 Application.LoadLevelAdditive("ITS");
             }
             else if (GameConstants.constants.currentMode == GameConstants.Modes.New_City2)
             {
                 GameConstants.curentmode = "WD - ";
-                Scene mainScene;
-                mainScene = SceneManager.GetSceneAt(1);
-                levelname = mainScene.name;
+                levelname = SceneManager.GetSceneAt(1).name;
                 Application.LoadLevelAdditive("ITS");
             }
             else if (GameConstants.constants.currentMode == GameConstants.Modes.New_City3)
             {
                 GameConstants.curentmode = "MG - ";
-                Scene mainScene;
-                mainScene = SceneManager.GetSceneAt(1);
-                levelname = mainScene.name;
+                levelname = SceneManager.GetSceneAt(1).name;
                 Application.LoadLevelAdditive("ITS");
             }
             else if (Application.loadedLevel > 40 && Application.loadedLevel <= 60)
@@ -466,7 +456,6 @@ public class GameManager : MonoBehaviour
         GameConstants.lastPlayedLevel = Application.loadedLevel;
 
         Dictionary<string, string> levelStartParameters = new Dictionary<string, string>();
-        int currentCar = PlayerPrefs.GetInt("Car");
         currentCarNumber = PlayerPrefs.GetInt("Car");
         levelStartParameters.Add("Vehicle ", myCar.GetComponent<Cars>().carName);
         if (isFreeMode)
@@ -775,139 +764,139 @@ public class GameManager : MonoBehaviour
                     }
                     if (!isFreeMode && GameConstants.restartCount >= GameConstants.maxRestartForNextEnable)
                     {
-                        int chapter = Convert.ToInt32(levelname);
+                        int lostLevelNumber = Convert.ToInt32(levelname);
                         Dictionary<string, string> restartEnabledParamters = new Dictionary<string, string>();
-                        restartEnabledParamters.Add("chapter name and level number ", GameConstants.curentmode + " " + chapter);
+                        restartEnabledParamters.Add("chapter name and level number ", GameConstants.curentmode + " " + lostLevelNumber);
                         FlurryHelper.LogEvent("Skip Enabled", restartEnabledParamters);
 
                         if (GameConstants.constants.currentMode == GameConstants.Modes.Licence_test)
                         {
-                            if (chapter < 10)
+                            if (lostLevelNumber < 10)
                             {
                                 PlayerPrefs.SetInt("status", 0);
                             }
-                            if (chapter >= 10 && chapter <= 19)
+                            if (lostLevelNumber >= 10 && lostLevelNumber <= 19)
                             {
                                 PlayerPrefs.SetInt("status", 1);
                             }
-                            if (chapter >= 20 && chapter <= 29)
+                            if (lostLevelNumber >= 20 && lostLevelNumber <= 29)
                             {
                                 PlayerPrefs.SetInt("status", 2);
                             }
-                            if (chapter >= 30)
+                            if (lostLevelNumber >= 30)
                             {
                                 PlayerPrefs.SetInt("status", 3);
                             }
                         }
                         else if (GameConstants.constants.currentMode == GameConstants.Modes.Parking_garage)
                         {
-                            if (chapter < 10)
+                            if (lostLevelNumber < 10)
                             {
                                 PlayerPrefs.SetInt("status2", 0);
                             }
-                            if (chapter >= 10 && chapter <= 19)
+                            if (lostLevelNumber >= 10 && lostLevelNumber <= 19)
                             {
                                 PlayerPrefs.SetInt("status2", 1);
                             }
-                            if (chapter >= 20 && chapter <= 29)
+                            if (lostLevelNumber >= 20 && lostLevelNumber <= 29)
                             {
                                 PlayerPrefs.SetInt("status2", 2);
                             }
-                            if (chapter >= 30)
+                            if (lostLevelNumber >= 30)
                             {
                                 PlayerPrefs.SetInt("status2", 3);
                             }
                         }
                         else if (GameConstants.constants.currentMode == GameConstants.Modes.Car_test)
                         {
-                            if (chapter < 10)
+                            if (lostLevelNumber < 10)
                             {
                                 PlayerPrefs.SetInt("status3", 0);
                             }
-                            if (chapter >= 10 && chapter <= 19)
+                            if (lostLevelNumber >= 10 && lostLevelNumber <= 19)
                             {
                                 PlayerPrefs.SetInt("status3", 1);
                             }
-                            if (chapter >= 20 && chapter <= 29)
+                            if (lostLevelNumber >= 20 && lostLevelNumber <= 29)
                             {
                                 PlayerPrefs.SetInt("status3", 2);
                             }
-                            if (chapter >= 30)
+                            if (lostLevelNumber >= 30)
                             {
                                 PlayerPrefs.SetInt("status3", 3);
                             }
                         }
                         else if (GameConstants.constants.currentMode == GameConstants.Modes.City_test)
                         {
-                            if (chapter < 10)
+                            if (lostLevelNumber < 10)
                             {
                                 PlayerPrefs.SetInt("status4", 0);
                             }
-                            else if (chapter >= 10 && chapter <= 19)
+                            else if (lostLevelNumber >= 10 && lostLevelNumber <= 19)
                             {
                                 PlayerPrefs.SetInt("status4", 1);
                             }
                         }
                         else if (GameConstants.constants.currentMode == GameConstants.Modes.Rain)
                         {
-                            if (chapter < 10)
+                            if (lostLevelNumber < 10)
                             {
                                 PlayerPrefs.SetInt("status6", 0);
                             }
-                            else if (chapter >= 10 && chapter <= 19)
+                            else if (lostLevelNumber >= 10 && lostLevelNumber <= 19)
                             {
                                 PlayerPrefs.SetInt("status6", 1);
                             }
                         }
                         else if (GameConstants.constants.currentMode == GameConstants.Modes.Snow)
                         {
-                            if (chapter < 10)
+                            if (lostLevelNumber < 10)
                             {
                                 PlayerPrefs.SetInt("status5", 0);
                             }
-                            else if (chapter >= 10 && chapter <= 19)
+                            else if (lostLevelNumber >= 10 && lostLevelNumber <= 19)
                             {
                                 PlayerPrefs.SetInt("status5", 1);
                             }
                         } else if (GameConstants.constants.currentMode == GameConstants.Modes.Road_Signs)
                         {
-                            if (chapter < 10)
+                            if (lostLevelNumber < 10)
                             {
                                 PlayerPrefs.SetInt("status7", 0);
                             }
-                            else if (chapter >= 10 && chapter <= 19)
+                            else if (lostLevelNumber >= 10 && lostLevelNumber <= 19)
                             {
                                 PlayerPrefs.SetInt("status7", 1);
                             }
                         } else if (GameConstants.constants.currentMode == GameConstants.Modes.New_City1)
                         {
-                            if (chapter < 210)
+                            if (lostLevelNumber < 210)
                             {
                                 PlayerPrefs.SetInt("status8", 0);
                             }
-                            else if (chapter >= 210 && chapter <= 219)
+                            else if (lostLevelNumber >= 210 && lostLevelNumber <= 219)
                             {
                                 PlayerPrefs.SetInt("status8", 1);
                             }
                         }
                         else if (GameConstants.constants.currentMode == GameConstants.Modes.New_City2)
                         {
-                            if (chapter < 230)
+                            if (lostLevelNumber < 230)
                             {
                                 PlayerPrefs.SetInt("status9", 0);
                             }
-                            else if (chapter >= 230 && chapter <= 239)
+                            else if (lostLevelNumber >= 230 && lostLevelNumber <= 239)
                             {
                                 PlayerPrefs.SetInt("status9", 1);
                             }
                         }
                         else if (GameConstants.constants.currentMode == GameConstants.Modes.New_City3)
                         {
-                            if (chapter < 250)
+                            if (lostLevelNumber < 250)
                             {
                                 PlayerPrefs.SetInt("status10", 0);
                             }
-                            else if (chapter >= 250 && chapter <= 259)
+                            else if (lostLevelNumber >= 250 && lostLevelNumber <= 259)
                             {
                                 PlayerPrefs.SetInt("status10", 1);
                             }
@@ -1068,7 +1057,7 @@ public class GameManager : MonoBehaviour
                         if (Application.internetReachability != NetworkReachability.NotReachable)
                         {
                             Debug.Log("Timer exceed");
-                            UnityEngine.Debug.Log("timer reset");
+                            Debug.Log("timer reset");
                             GameConstants.constants.adCanBeShowed = false;
                             GameConstants.constants.adCanBeRequested = true;
                             GameConstants.constants.splitTime = Time.time;
@@ -1415,135 +1404,135 @@ public class GameManager : MonoBehaviour
                 {
                     AdsCustom.ads.ShowBanner();
                 }
-                int chapterNumber = Convert.ToInt32(levelname);
+                int levelNumber = Convert.ToInt32(levelname);
                 if (GameConstants.constants.currentMode == GameConstants.Modes.Licence_test)
                 {
-                    if (chapterNumber < 10)
+                    if (levelNumber < 10)
                     {
                         PlayerPrefs.SetInt("status", 0);
                     }
-                    if (chapterNumber >= 10 && chapterNumber <= 19)
+                    if (levelNumber >= 10 && levelNumber <= 19)
                     {
                         PlayerPrefs.SetInt("status", 1);
                     }
-                    if (chapterNumber >= 20 && chapterNumber <= 29)
+                    if (levelNumber >= 20 && levelNumber <= 29)
                     {
                         PlayerPrefs.SetInt("status", 2);
                     }
-                    if (chapterNumber >= 30)
+                    if (levelNumber >= 30)
                     {
                         PlayerPrefs.SetInt("status", 3);
                     }
                 }
                 else if (GameConstants.constants.currentMode == GameConstants.Modes.Parking_garage)
                 {
-                    if (chapterNumber < 10)
+                    if (levelNumber < 10)
                     {
                         PlayerPrefs.SetInt("status2", 0);
                     }
-                    if (chapterNumber >= 10 && chapterNumber <= 19)
+                    if (levelNumber >= 10 && levelNumber <= 19)
                     {
                         PlayerPrefs.SetInt("status2", 1);
                     }
-                    if (chapterNumber >= 20 && chapterNumber <= 29)
+                    if (levelNumber >= 20 && levelNumber <= 29)
                     {
                         PlayerPrefs.SetInt("status2", 2);
                     }
-                    if (chapterNumber >= 30)
+                    if (levelNumber >= 30)
                     {
                         PlayerPrefs.SetInt("status2", 3);
                     }
                 }
                 else if (GameConstants.constants.currentMode == GameConstants.Modes.Car_test)
                 {
-                    if (chapterNumber < 10)
+                    if (levelNumber < 10)
                     {
                         PlayerPrefs.SetInt("status3", 0);
                     }
-                    if (chapterNumber >= 10 && chapterNumber <= 19)
+                    if (levelNumber >= 10 && levelNumber <= 19)
                     {
                         PlayerPrefs.SetInt("status3", 1);
                     }
-                    if (chapterNumber >= 20 && chapterNumber <= 29)
+                    if (levelNumber >= 20 && levelNumber <= 29)
                     {
                         PlayerPrefs.SetInt("status3", 2);
                     }
-                    if (chapterNumber >= 30)
+                    if (levelNumber >= 30)
                     {
                         PlayerPrefs.SetInt("status3", 3);
                     }
                 }
                 else if (GameConstants.constants.currentMode == GameConstants.Modes.City_test)
                 {
-                    if (chapterNumber < 10)
+                    if (levelNumber < 10)
                     {
                         PlayerPrefs.SetInt("status4", 0);
                     }
-                    else if (chapterNumber >= 10 && chapterNumber <= 19)
+                    else if (levelNumber >= 10 && levelNumber <= 19)
                     {
                         PlayerPrefs.SetInt("status4", 1);
                     }
                 }
                 else if (GameConstants.constants.currentMode == GameConstants.Modes.Rain)
                 {
-                    if (chapterNumber < 10)
+                    if (levelNumber < 10)
                     {
                         PlayerPrefs.SetInt("status6", 0);
                     }
-                    else if (chapterNumber >= 10 && chapterNumber <= 19)
+                    else if (levelNumber >= 10 && levelNumber <= 19)
                     {
                         PlayerPrefs.SetInt("status6", 1);
                     }
                 }
                 else if (GameConstants.constants.currentMode == GameConstants.Modes.Snow)
                 {
-                    if (chapterNumber < 10)
+                    if (levelNumber < 10)
                     {
                         PlayerPrefs.SetInt("status5", 0);
                     }
-                    else if (chapterNumber >= 10 && chapterNumber <= 19)
+                    else if (levelNumber >= 10 && levelNumber <= 19)
                     {
                         PlayerPrefs.SetInt("status5", 1);
                     }
                 } else if (GameConstants.constants.currentMode == GameConstants.Modes.Road_Signs)
                 {
-                    if (chapterNumber < 10)
+                    if (levelNumber < 10)
                     {
                         PlayerPrefs.SetInt("status7", 0);
                     }
-                    else if (chapterNumber >= 10 && chapterNumber <= 19)
+                    else if (levelNumber >= 10 && levelNumber <= 19)
                     {
                         PlayerPrefs.SetInt("status7", 1);
                     }
                 } else if (GameConstants.constants.currentMode == GameConstants.Modes.New_City1)
                 {
-                    if (chapterNumber < 210)
+                    if (levelNumber < 210)
                     {
                         PlayerPrefs.SetInt("status8", 0);
                     }
-                    else if (chapterNumber >= 210 && chapterNumber <= 219)
+                    else if (levelNumber >= 210 && levelNumber <= 219)
                     {
                         PlayerPrefs.SetInt("status8", 1);
                     }
                 }
                 else if (GameConstants.constants.currentMode == GameConstants.Modes.New_City2)
                 {
-                    if (chapterNumber < 230)
+                    if (levelNumber < 230)
                     {
                         PlayerPrefs.SetInt("status9", 0);
                     }
-                    else if (chapterNumber >= 230 && chapterNumber <= 239)
+                    else if (levelNumber >= 230 && levelNumber <= 239)
                     {
                         PlayerPrefs.SetInt("status9", 1);
                     }
                 }
                 else if (GameConstants.constants.currentMode == GameConstants.Modes.New_City3)
                 {
-                    if (chapterNumber < 250)
+                    if (levelNumber < 250)
                     {
                         PlayerPrefs.SetInt("status10", 0);
                     }
-                    else if (chapterNumber >= 250 && chapterNumber <= 259)
+                    else if (levelNumber >= 250 && levelNumber <= 259)
                     {
                         PlayerPrefs.SetInt("status10", 1);
                     }
@@ -1554,7 +1543,7 @@ public class GameManager : MonoBehaviour
                     if (Application.internetReachability != NetworkReachability.NotReachable)
                     {
                         Debug.Log("Timer exceed");
-                        UnityEngine.Debug.Log("timer reset");
+                        Debug.Log("timer reset");
                         GameConstants.constants.adCanBeShowed = false;
                         GameConstants.constants.adCanBeRequested = true;
                         GameConstants.constants.splitTime = Time.time;
@@ -1571,7 +1560,6 @@ public class GameManager : MonoBehaviour
                 {
                     Debug.Log("Timer less");
                 }
-                GameConstants.playedFirstLevel = true;
                 GameConstants.playedFirstLevel = true;
                 rateuscount.ShowRateUsPopUps();
                 CarAndLevelUnlockManager.instance.CheckIfLevelIsAlreadyUnlocked();
@@ -1677,9 +1665,7 @@ public class GameManager : MonoBehaviour
 
     public Dictionary<string, string> achievementcount()
     {
-        int ans = PlayerPrefs.GetInt("achievementcount");
-
-        PlayerPrefs.SetInt("achievementcount", ans + 1);
+        PlayerPrefs.SetInt("achievementcount", PlayerPrefs.GetInt("achievementcount") + 1);
 
         Dictionary<string, string> achievementFlurryParams = new Dictionary<string, string>();
         achievementFlurryParams.Add("Properties:", PlayerPrefs.GetInt("achievementcount").ToString());
@@ -1872,7 +1858,7 @@ public class GameManager : MonoBehaviour
 
     public void Parked(int parkingNumber, string message, bool isCheckpoint)
     {
-        bool allMatch = true;
+        bool allParked = true;
         if (currentGameState == AllGameStates.INGAME)
         {
             if ((myCarRigidbody.velocity.magnitude < 0.2f) && (!isCheckpoint))
@@ -1962,10 +1948,10 @@ public class GameManager : MonoBehaviour
             {
                 if (allParkings[i].enabled)
                 {
-                    allMatch = false;
+                    allParked = false;
                 }
             }
-            if (allMatch)
+            if (allParked)
             {
                 UIManager.ui.HideGoodText();
                 GameData.levelWon = true;
@@ -2254,7 +2240,7 @@ public class GameManager : MonoBehaviour
         Debug.Log("it came to display");
         if (!manualSelect)
         {
-            tempObject.SendMessage("EnablePointer", obj);
+            myCarObject.SendMessage("EnablePointer", obj);
         }
         else
         {
